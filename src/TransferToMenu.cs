@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TransferToMenu : EventDelegateAutocreator
+{
+    [SerializeField] public MenuNode NextNode;
+
+    public override void Action()
+    {
+        base.Action();
+        Menu.Instance.MoveTo(NextNode);
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows an interstitial and then moves to nextNode; it moves at once if ads are off or a load has
+/// failed.
+/// </summary>
+public class WinOrLostInterstitial : InterstitialSwitch
+{
+    public MenuNode nextNode;
+
+	bool adLoadingFailed = false;
+	
+	protected override void Awake()
+	{
+		base.Awake();
+
+        if (AdsManager.instance && AdsManager.instance.AdsEnabled)
+		{
+			AdsManager.instance.OnInterstitialLoadingFailed += AdsManager_OnInterstitialLoadingFailed;
+		}
+	}
+	
+    private void AdsManager_OnInterstitialHide()
+	{
+		Menu.Instance.MoveTo(nextNode);
+	}
+
+    private void AdsManager_OnInterstitialLoadingFailed ()
+    {
+		// The flag is never reset, so a single failure skips every later ad from this component.
+		adLoadingFailed = true;
+    }
+	
+    protected override void MakeAction()
+	{
+		if (AdsManager.instance && AdsManager.instance.AdsEnabled && !adLoadingFailed)
+		{
+			AdsManager.instance.OnInterstitialHide += AdsManager_OnInterstitialHide;
+
+			base.MakeAction();
+		}
+		else
+		{
+			Menu.Instance.MoveTo(nextNode);
+		}
+	}
+}
