@@ -1,4 +1,5 @@
 using UnityEngine;
+using RENLEZA;
 
 public class Attacker : MonoBehaviour
 {

@@ -7,7 +7,6 @@ public class AttackerAI : Attacker {
     public float shotSpread;
     public ChangeTarget ChangeTarget;
     private TargetProvider targetProvider;
-    private CTController ctc;
     public TargetType[] TypePriority = new TargetType[] { TargetType.Tank, TargetType.Base };
 
     protected override void Start()

@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class Bullet : MonoBehaviour {
 
+	public enum CollisionResult {HitMovingObject, BounceDestroyable, HitBullet};
+	public delegate void hit(CollisionResult result);
+	public event hit OnHit;
+
+	public PhotonPlayer owner;
 	public bool isPlayerBullet;
 	public bool isShatter;
 	public float damage;
@@ -21,9 +26,6 @@ public class Bullet : MonoBehaviour {
 		tform = transform;
 		rbody = rigidbody;
 
-		if (isPlayerBullet && !isShatter && CTController.Instance) {
-			CTController.Instance.totalShots++;		
-		}
 		// The impulse is scaled by mass, so bulletSpeed sets the starting speed whatever the
 		// bullet's mass.
 		rbody.AddForce (transform.forward * bulletSpeed * rbody.mass, ForceMode.Impulse);
@@ -69,7 +71,7 @@ public class Bullet : MonoBehaviour {
 			if (col.gameObject.layer > 0) {
 
 				Transform parent = col.transform.root;
-				Tank tnk = parent.GetComponent<Tank> ();
+				Destroyable tnk = parent.GetComponent<Destroyable> ();
 				if (tnk) {
 					bool hitTarget = false;
 					// reflection is the chance of deflecting: 0.5 deflects about half the hits,
@@ -84,16 +86,17 @@ public class Bullet : MonoBehaviour {
 					}	else {
 							hitTarget = true;
 					}
+					if (!hitTarget) Hit (CollisionResult.BounceDestroyable);
 										
 					if (hitTarget) {
 							if (isPlayerBullet && !isShatter) {
-								CTController.Instance.hitShots += 1;
+								Hit (CollisionResult.HitMovingObject);
 							}
-							tnk.TakeDamage (damage);
+							tnk.TakeDamage (damage, owner);
 							blowUp = true;
 					}
 				} else if (isPlayerBullet && !isShatter && parent.GetComponent<Bullet>()) {
-					CTController.Instance.hitShots += 1;
+					Hit (CollisionResult.HitBullet);
 				}
 			}
 			// Every contact uses up one rebound; a bullet with none left explodes.
@@ -105,6 +108,12 @@ public class Bullet : MonoBehaviour {
 			if(blowUp){
 				BlowUp ();
 			}
+		}
+	}
+
+	void Hit(CollisionResult result){
+		if (OnHit != null) {
+			OnHit (result);
 		}
 	}
 

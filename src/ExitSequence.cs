@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ads;
 
 public class ExitSequence : InterstitialSwitch
 {
@@ -8,10 +9,10 @@ public class ExitSequence : InterstitialSwitch
 	/// </summary>
 	protected override void MakeAction()
 	{
-		if (AdsManager.instance && AdsManager.instance.AdsEnabled)
+		if (AdsManager.instance && AdsManager.instance.adsEnabled)
 		{
 			AdsManager.instance.OnInterstitialHide += AdsManager_OnInterstitialHide;
-			AdsManager.instance.OnInterstitialLoadingFailed += AdsManager_OnInterstitialLoadingFailed;
+			AdsManager.instance.OnInterstitialFailedToLoad += AdsManager_OnInterstitialLoadingFailed;
 			
 			base.MakeAction();
 		}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using RENLEZA;
 
 /// <summary>
 /// Flashes a light up to intensityMax, then fades it, at timeMult per second.
@@ -17,7 +18,7 @@ public class ExplosionLight : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		ds = DynamicSettings.Instance;
+		ds = DynamicSettings.instance;
 		expLight = light;
 		if (lightOnAwake) {
 			Light ();	

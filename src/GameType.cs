@@ -21,3 +21,59 @@ public enum ToggleAction
     Enable,
     Disable
 }
+
+/// <summary>
+/// States of a menu node; nodes start Inactive.
+/// </summary>
+public enum MenuState
+{
+    Inactive,
+    Active,
+    ChildActive
+}
+
+/// <summary>
+/// The game modes a node behaviour is used with.
+/// </summary>
+public enum Usage
+{
+    Any,
+    MainMenu,
+    Offline,
+    Online
+}
+
+/// <summary>
+/// Kinds of single player game.
+/// </summary>
+public enum SingleGameType
+{
+    Campaign
+}
+
+/// <summary>
+/// The sides of a battle.
+/// </summary>
+public enum Team
+{
+    Team1,
+    Team2
+}
+
+/// <summary>
+/// What a target is, in the order attackers may prefer them.
+/// </summary>
+public enum TargetType
+{
+    Tank,
+    Base
+}
+
+/// <summary>
+/// Whether an attacker keeps a visible target or switches to a better one.
+/// </summary>
+public enum ChangeTarget
+{
+    NoChange,
+    ChangeToBetter
+}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ads;
 
 /// <summary>
 /// Either shows an interstitial or only preloads it; nothing happens without an ad manager.
@@ -17,12 +18,12 @@ public class InterstitialSwitch : AdSwitch
 		if (action == Action.Show)
 		{
 			if (AdsManager.instance)
-				AdsManager.instance.ShowInterstitial(adId, adLevel);
+				AdsManager.instance.ShowInterstitial(adId);
 		}
 		else if (action == Action.LoadOnly)
 		{
 			if (AdsManager.instance)
-				AdsManager.instance.LoadInterstitial(adId, adLevel);
+				AdsManager.instance.LoadInterstitial(adId);
 		}
 	}
 }

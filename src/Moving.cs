@@ -1,4 +1,5 @@
 using UnityEngine;
+using RENLEZA;
 
 /// <summary>
 /// Pushes the rigidbody in moveDirection with force scaled by mass and turns to face the way it

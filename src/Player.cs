@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ads;
 using System.Collections.Generic;
 
 /// <summary>
@@ -255,7 +256,7 @@ public class Player : MonoBehaviour {
 			DontDestroyOnLoad(gameObject);
 
 			if(remove_ads){
-				AdsManager.Instance.DisableAds();
+				AdsManager.instance.DisableAds();
 			}
 			
 			string seletedTankPref = PlayerPrefsPlus.GetString("SelectedTank", tanks[0].name);

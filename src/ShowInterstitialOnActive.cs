@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ads;
 
 /// <summary>
 /// Waits for the interstitial to close before moving on, except after more than three wins in a
@@ -30,7 +31,7 @@ public sealed class ShowInterstitialOnActive : NodeEvents
 		
 		AdsManager ads = AdsManager.instance;
 
-		if (ads == null || !ads.AdsEnabled || winCount>3)
+		if (ads == null || !ads.adsEnabled || winCount>3)
 		{
 			MoveToNextMenu();
 		}

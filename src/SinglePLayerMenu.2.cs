@@ -4,6 +4,6 @@ public class SinglePLayerMenu : NodeEvents {
 	/// </summary>
 	protected override void OnCurrent_A() {
 		base.OnCurrent_A();
-		LevelLoadingController.instance.SetGameType(LevelLoadingController.GameType.SinglePlayer);
+		LevelLoadingController.Instance.GameType = GameType.SinglePlayer;
 	}
 }

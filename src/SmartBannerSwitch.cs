@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ads;
 
 /// <summary>
 /// Shows or hides the smart banner; nothing happens without an ad manager.
@@ -17,7 +18,7 @@ public class SmartBannerSwitch : AdSwitch
 		if (action == Action.Show)
 		{
 			if (AdsManager.instance)
-				AdsManager.instance.ShowSmartBanner(adId, adLevel);
+				AdsManager.instance.ShowSmartBanner(adId);
 		}
 		else if (action == Action.Hide)
 		{

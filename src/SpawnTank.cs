@@ -1,4 +1,5 @@
 using UnityEngine;
+using RENLEZA;
 
 /// <summary>
 /// Reveals a waiting tank after a random delay, hands it the spawn particle, then removes the
@@ -21,7 +22,7 @@ public class SpawnTank : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		spawnDelay = Random.Range (minSpawnDelay, maxSpawnDelay);
-		ds = DynamicSettings.Instance;
+		ds = DynamicSettings.instance;
 	}
 	
 	// Update is called once per frame

@@ -31,16 +31,16 @@ public class StatController : MonoBehaviour
 			};
 			
 			for (int i = 0; i < stats.Length; i++) {
-				diamondsStats [i].SetStat (stats [i].Value, stats [i].Star);
+				diamondsStats [i].SetStat (stats [i].Value.ToString (), stats [i].Star);
 				// Gold values are always shown with the star flag set.
-				goldStats [i].SetStat (stats [i].Gold, true);
+				goldStats [i].SetStat (stats [i].Gold.ToString (), true);
 			}
 		} else {
 			foreach(Stat stat in diamondsStats){
-				stat.SetStat(0, true);
+				stat.SetStat("0", true);
 			}
 			foreach(Stat stat in goldStats){
-				stat.SetStat(0, true);
+				stat.SetStat("0", true);
 			}
 		}
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using RENLEZA;
 
 /// <summary>
 /// Turret. It aims at the shot point and spawns a bullet per ShotPoint, all at once or one per
@@ -7,6 +8,9 @@ using UnityEngine;
 /// </summary>
 public class TankTower : MonoBehaviour
 {
+	public delegate void shot(GameObject bullet);
+	public event shot OnShot;
+
 	// различные префабы выстрелов
 	public GameObject bulletPrefab;
 
@@ -75,7 +79,7 @@ public class TankTower : MonoBehaviour
 	protected virtual	void	Start () 
 	{
 		// получение ссылки динамических настроек
-		ds = DynamicSettings.Instance;
+		ds = DynamicSettings.instance;
 
 		// задержки выстрелов
 		shotsIsDelayed = shotsDelay > 0f;
@@ -186,11 +190,12 @@ public class TankTower : MonoBehaviour
 		// Bullets always spawn at height 0.5, whatever the shot point height.
 		spawnPos.y = 0.5f;
 
+		GameObject bulletObj;
 		// Power-up flags are applied only when the root object has TankPowerUps.
 		if (tankPowerUps != null)
 		{
 			// выстрелить
-			GameObject bulletObj = (GameObject)Instantiate(
+			bulletObj = (GameObject)Instantiate(
 				bulletPrefab, 
 				spawnPos,
 				shotPoints[currentShotPoint].transform.rotation);
@@ -198,11 +203,12 @@ public class TankTower : MonoBehaviour
 			SetBulletPowerUps(bulletObj.GetComponent<Bullet>());
 		}
 		else
-			Instantiate(
+			bulletObj = (GameObject)Instantiate(
 				bulletPrefab, 
 				spawnPos,
 				shotPoints[currentShotPoint].transform.rotation);
 		
+		Spawned(bulletObj);
 		shotPoints[currentShotPoint].Shot();
 
 		// The recoil target is recoil units behind startPosition, opposite the turret's forward in
@@ -218,10 +224,11 @@ public class TankTower : MonoBehaviour
 			Vector3 spawnPos = point.transform.position;
 			spawnPos.y = 0.5f;
 
+			GameObject bulletObj;
 			if (tankPowerUps != null)
 			{
 				// выстрелить
-				GameObject bulletObj = (GameObject)Instantiate(
+				bulletObj = (GameObject)Instantiate(
 					bulletPrefab, 
 					spawnPos,
 					point.transform.rotation);
@@ -229,11 +236,12 @@ public class TankTower : MonoBehaviour
 				SetBulletPowerUps(bulletObj.GetComponent<Bullet>());
 			}
 			else
-				Instantiate(
+				bulletObj = (GameObject)Instantiate(
 					bulletPrefab, 
 					spawnPos,
 					point.transform.rotation);
 
+			Spawned(bulletObj);
 			point.Shot();
 		}
 
@@ -241,6 +249,14 @@ public class TankTower : MonoBehaviour
 		isRecoil = true;
 
         allShotsDone = true;
+	}
+
+	// The power-up setup keeps its bullet template inactive, so each spawned bullet is switched on here.
+	void Spawned(GameObject bulletObj)
+	{
+		bulletObj.SetActive(true);
+		if (OnShot != null)
+			OnShot(bulletObj);
 	}
 
 	// установка усилителей

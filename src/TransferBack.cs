@@ -2,6 +2,6 @@ public class TransferBack : TransferButton {
 	public override void Transfer() {
 		// Base runs first, then the menu steps back one level.
 		base.Transfer();
-		Menu.Instance.Back();
+		Menu.Instance.MoveBack();
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Ads;
 
 /// <summary>
 /// Shows an interstitial and then moves to nextNode; it moves at once if ads are off or a load has
@@ -14,9 +15,9 @@ public class WinOrLostInterstitial : InterstitialSwitch
 	{
 		base.Awake();
 
-        if (AdsManager.instance && AdsManager.instance.AdsEnabled)
+        if (AdsManager.instance && AdsManager.instance.adsEnabled)
 		{
-			AdsManager.instance.OnInterstitialLoadingFailed += AdsManager_OnInterstitialLoadingFailed;
+			AdsManager.instance.OnInterstitialFailedToLoad += AdsManager_OnInterstitialLoadingFailed;
 		}
 	}
 	
@@ -33,7 +34,7 @@ public class WinOrLostInterstitial : InterstitialSwitch
 	
     protected override void MakeAction()
 	{
-		if (AdsManager.instance && AdsManager.instance.AdsEnabled && !adLoadingFailed)
+		if (AdsManager.instance && AdsManager.instance.adsEnabled && !adLoadingFailed)
 		{
 			AdsManager.instance.OnInterstitialHide += AdsManager_OnInterstitialHide;
 

@@ -5,6 +5,8 @@ using UnityEngine.Advertisements;
 
 namespace Ads
 { 
+    public delegate void AdEvent();
+
     /// <summary>
     /// Sends interstitials to Adcash or AdMob depending on useAdcash. Events from both networks are
     /// raised again under a single set of events.
@@ -123,11 +125,13 @@ namespace Ads
         public void EnableAds()
         {
             adsEnabled = true;
+            admob.EnableAds();
         }
 
         public void DisableAds()
         {
             adsEnabled = false;
+            admob.DisableAds();
         }
 
 
@@ -186,6 +190,16 @@ namespace Ads
                     admob.LoadInterstitial(id);
                 }
             }
+        }
+
+        public void ShowSmartBanner(string id)
+        {
+            admob.ShowSmartBanner(id);
+        }
+
+        public void HideSmartBanner()
+        {
+            admob.HideSmartBanner(false);
         }
 
         /// <summary>

@@ -2,6 +2,11 @@ using UnityEngine;
 
 namespace RENLEZA
 {
+    public enum Platforms
+    {
+        GP
+    }
+
     /// <summary>
     /// Holds the platform this build runs on.
     /// </summary>

@@ -42,7 +42,7 @@ namespace RENLEZA
                  "Video"
             );
             // Every shown ad is also logged as a fixed-amount USD transaction.
-            Analytics.Transaction( "Video", 0.005m, "USD" );
+            UnityEngine.Analytics.Analytics.Transaction( "Video", 0.005m, "USD" );
         }
 
         void instance_OnInterstitialShow ()
@@ -50,7 +50,7 @@ namespace RENLEZA
             Add( "ShowAd",
                  "Interstitial"
             );
-            Analytics.Transaction( "Interstitial", 0.0013m, "USD" );
+            UnityEngine.Analytics.Analytics.Transaction( "Interstitial", 0.0013m, "USD" );
         }
 
         void OnDestroy ()
@@ -71,7 +71,7 @@ namespace RENLEZA
             // An empty batch is never sent. The data is not cleared after sending, so a later Send
             // repeats the earlier keys.
             if ( eventData.Count > 0 )
-                Analytics.CustomEvent( eventName, eventData );
+                UnityEngine.Analytics.Analytics.CustomEvent( eventName, eventData );
         }
     }
 }

@@ -29,11 +29,48 @@ namespace RENLEZA {
 			if (_instance == null || _instance == this) {
 				 _instance = this;				
 				NetLevelSetup.Instance.OnGameReady += StartGame;
+				NetLevelSetup.Instance.OnInitCompleted += NetLevelSetup_OnInitCompleted;
 				GameMenu.GameInstance.OnShownPause += PauseGame;
 				GameMenu.GameInstance.OnShownGameGUI += ResumeGame;
 			}
 			else {
 				Destroy (this);
+			}
+		}
+
+		/// <summary>
+		/// The player's side wins when its provider has no targets left, and loses when another
+		/// side's provider has none.
+		/// </summary>
+		void NetLevelSetup_OnInitCompleted (GameObject player) {
+			if (player == null) {
+				return;
+			}
+			Team team = player.GetComponent<Target> ().Team;
+			foreach (TargetManager.TeamSettings settings in TargetManager.Instance.Settings) {
+				if (settings.Team == team) {
+					settings.Provider.OnAllTargetsDestroyed += Win;
+				}
+				else {
+					settings.Provider.OnAllTargetsDestroyed += Lose;
+				}
+			}
+		}
+
+		void Win () {
+			GameOver (true);
+		}
+
+		void Lose () {
+			GameOver (false);
+		}
+
+		void GameOver (bool isWin) {
+			if (!_gameOverOnce) {
+				_gameOverOnce = true;
+				if (OnGameOver != null) {
+					OnGameOver (isWin);
+				}
 			}
 		}
 
@@ -73,5 +110,9 @@ namespace RENLEZA {
 		public delegate void gameResumed ();
 
 		public event gameResumed OnGameResumed;
+
+		public delegate void gameOver (bool isWin);
+
+		public event gameOver OnGameOver;
 	}
 }

@@ -37,12 +37,12 @@ namespace RENLEZA
 
 
         /// <summary>
-        /// Ownership is recorded and the event raised only if Gold.Spend succeeds. A price of zero
+        /// Ownership is recorded and the event raised only if Player.SpendGold succeeds. A price of zero
         /// still records and raises, but skips SendEvent.
         /// </summary>
         public void Purchase(string id, int price)
         {
-            if (Gold.Spend(price))
+            if (Player.SpendGold(price))
             {
                 if (price > 0)
                 {

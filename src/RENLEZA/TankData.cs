@@ -2,6 +2,14 @@ using UnityEngine;
 
 namespace RENLEZA
 {
+    public enum TankType
+    {
+        BattleTank,
+        ScoutTank,
+        HeavyTank,
+        Devastator
+    }
+
     /// <summary>
     /// The upgrade level of one tank, stored in PlayerPrefs under the tank type name plus "_level".
     /// Level 0 means the tank is locked.
@@ -15,6 +23,7 @@ namespace RENLEZA
 
         public TankType tankType;
         public string tankName;
+        public Texture2D tankIcon;
         public GameObject tankPrefabTeam1;
         public GameObject tankPrefabTeam2;
         public int level { get; private set; }

@@ -60,7 +60,8 @@ namespace RENLEZA.Game {
 			Transform startPosTform = GetStartPosTform (team, startPosIndex);
 			TankData td = TankDataManager.instance.GetTankData (tankType);
 			GameObject inst = team == Team.Team2 ? td.tankPrefabTeam2 : td.tankPrefabTeam1;
-			GameObject player = (GameObject)Instantiate (inst, startPosTform.position, startPosTform.rotation);
+			GameObject player = network ? PhotonNetwork.Instantiate (inst.name, startPosTform.position, startPosTform.rotation, 0)
+				: (GameObject)Instantiate (inst, startPosTform.position, startPosTform.rotation);
 			return player;
 		}
 		#endregion

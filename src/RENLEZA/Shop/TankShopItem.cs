@@ -1,7 +1,6 @@
 using UnityEngine;
 using RENLEZA;
 using RENLEZA.UI;
-using RENLEZA.UI.Nodes;
 
 namespace RENLEZA.Shop
 {
@@ -80,7 +79,7 @@ namespace RENLEZA.Shop
                 {
                     isCentered = true;
                     tankSpawner.Spawn( shopTankPrefab );
-                    Menu.instance.MoveTo(tankNode);
+                    Menu.Instance.MoveTo(tankNode);
                 }
             }
             else

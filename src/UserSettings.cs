@@ -1,15 +1,17 @@
 using UnityEngine;
 
 
-public static class MyUserSettings
+public static class UserSettings
 {
     static float soundVolume = 0f;
     static float musicVolume = 0f;
+    static float goldMultiplierValue = 1f;
 
-    static MyUserSettings()
+    static UserSettings()
     {
         soundVolume = PlayerPrefs.GetFloat("SoundVolume", 1f);
         musicVolume = PlayerPrefs.GetFloat("MusicVolume", 0.5f);
+        goldMultiplierValue = PlayerPrefs.GetFloat("GoldMultiplier", 1f);
 
         // On Android music always reads as zero and MusicEnabled as false, whatever was saved.
         if (Application.platform == RuntimePlatform.Android)
@@ -31,6 +33,11 @@ public static class MyUserSettings
     public static float MusicVolume
     {
         get { return musicVolume; }
+    }
+
+    public static float goldMultiplier
+    {
+        get { return goldMultiplierValue; }
     }
 
     public static bool MusicEnabled

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// PlayerPrefs with booleans, stored as 1 and 0.
+/// </summary>
+public static class PlayerPrefsPlus
+{
+	public static bool GetBool(string key, bool defaultValue = false)
+	{
+		return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
+	}
+
+	public static void SetBool(string key, bool value)
+	{
+		PlayerPrefs.SetInt(key, value ? 1 : 0);
+	}
+
+	public static int GetInt(string key, int defaultValue)
+	{
+		return PlayerPrefs.GetInt(key, defaultValue);
+	}
+
+	public static void SetInt(string key, int value)
+	{
+		PlayerPrefs.SetInt(key, value);
+	}
+
+	public static string GetString(string key, string defaultValue)
+	{
+		return PlayerPrefs.GetString(key, defaultValue);
+	}
+
+	public static void SetString(string key, string value)
+	{
+		PlayerPrefs.SetString(key, value);
+	}
+}

@@ -1,0 +1,11 @@
+// Stands in for PUN's hidden PhotonHandler MonoBehaviour: applies what the network delivered and
+// sends serialized views, once a frame on the game's thread.
+using UnityEngine;
+
+public class PhotonHandler : MonoBehaviour
+{
+    void Update()
+    {
+        PhotonNetwork.Pump();
+    }
+}

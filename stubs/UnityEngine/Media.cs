@@ -1,0 +1,118 @@
+// Stand-in for what Unity draws and plays: no renderer here, so GUI draws nothing, and audio, lights,
+// particles and renderers only keep their state; a sound prints one line, as a player would hear it.
+namespace UnityEngine
+{
+    public enum ScaleMode
+    {
+        StretchToFill,
+        ScaleToFit
+    }
+
+    public enum TextAnchor
+    {
+        LowerCenter
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor;
+    }
+
+    public class GUIStyle
+    {
+        public int fontSize;
+        public GUIStyleState normal = new GUIStyleState();
+    }
+
+    public static class GUI
+    {
+        public static Matrix4x4 matrix;
+
+        public static void DrawTexture(Rect position, Texture image)
+        {
+        }
+
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
+        {
+        }
+
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
+        {
+            return value;
+        }
+
+        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue, GUIStyle slider, GUIStyle thumb)
+        {
+            return value;
+        }
+    }
+
+    public static class GUIUtility
+    {
+        public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+        {
+        }
+    }
+
+    // Assets: blank placeholders that have only a name.
+    public class AudioClip : Object
+    {
+    }
+
+    public class Texture : Object
+    {
+    }
+
+    public class Texture2D : Texture
+    {
+    }
+
+    public class Material : Object
+    {
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool isPlaying;
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip != null && volumeScale > 0f)
+                Host.Print("sound: " + clip.name);
+        }
+
+        public void Play()
+        {
+            isPlaying = clip != null;
+            if (isPlaying)
+                Host.Print("music: " + clip.name);
+        }
+    }
+
+    public class Light : Behaviour
+    {
+        public float intensity;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public int particleCount;
+
+        public void Emit(int count)
+        {
+            particleCount += count;
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material sharedMaterial;
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+}
