@@ -12,6 +12,7 @@ public class LevelLoadingController : MonoBehaviour
 
 	public string menuScene = "MainMenu";
 	public string gameScene = "Game";
+	public string multiplayerScene = "Game";
 
 	public static int NextSingleLevel = 1;
 	public static int CurrentSingleLevel = 1;
@@ -64,7 +65,7 @@ public class LevelLoadingController : MonoBehaviour
 		if (OnLoadingGame != null)
 			OnLoadingGame();
 
-		Application.LoadLevel(gameScene);
+		Application.LoadLevel(GameType == GameType.SinglePlayer ? gameScene : multiplayerScene);
 	}
 
 	public void LoadMenu()

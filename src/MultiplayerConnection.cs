@@ -78,7 +78,8 @@ public class MultiplayerConnection : MonoBehaviour
 		options.isOpen = true;
 		options.isVisible = true;
 		options.maxPlayers = maxPlayers;
-		PhotonNetwork.CreateRoom(null, options, TypedLobby.Default);
+		// All fall back to one room name, so players who look at the same time still meet.
+		PhotonNetwork.JoinOrCreateRoom("room", options, TypedLobby.Default);
 	}
 
 	void MultiplayerManager_OnGameReady()
@@ -96,6 +97,8 @@ public class MultiplayerConnection : MonoBehaviour
 		{
 			countingDown = true;
 			countdownTimer = countdownTime;
+			// Held until the game scene's NetLevelSetup is there to handle the messages.
+			PhotonNetwork.isMessageQueueRunning = false;
 
 			if (OnStartGameCountdown != null)
 				OnStartGameCountdown();
@@ -111,8 +114,6 @@ public class MultiplayerConnection : MonoBehaviour
 			{
 				countingDown = false;
 				waiting = false;
-				// Held until the game scene's NetLevelSetup is there to handle the messages.
-				PhotonNetwork.isMessageQueueRunning = false;
 				LevelLoadingController.Instance.LoadGame();
 			}
 		}

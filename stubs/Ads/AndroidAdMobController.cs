@@ -1,5 +1,5 @@
-// Stand-in for the AdMob plugin's AndroidAdMobController: no ad network, so loads answer at once
-// (filled unless noFill is set) and a shown interstitial opens and closes at once.
+// Stand-in for the AdMob plugin's AndroidAdMobController: no ad network, so a load answers on the
+// next frame (filled unless noFill is set) and a shown interstitial opens and closes at once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,6 +24,7 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
     public string BannersUunitId { get; private set; }
 
     private bool interstitialLoaded;
+    private bool loading;
     private bool showWhenLoaded;
     private int lastBannerId;
     private readonly Dictionary<int, GoogleMobileAdBanner> banners = new Dictionary<int, GoogleMobileAdBanner>();
@@ -47,6 +48,16 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 
     public void LoadInterstitialAd()
     {
+        loading = true;
+    }
+
+    private void Update()
+    {
+        if (!loading)
+        {
+            return;
+        }
+        loading = false;
         if (noFill)
         {
             interstitialLoaded = false;

@@ -92,7 +92,10 @@ namespace UnityEngine
                 pending.Add(go);
             }
             else
+            {
                 live.Add(go);
+                go.awake = true;
+            }
         }
 
         static void WakePending()
@@ -236,6 +239,26 @@ namespace UnityEngine
             CopyFields(value, result, map);
             copy = result;
             return true;
+        }
+
+        // As Unity's serializer does, a new script's serialized arrays, lists and [Serializable]
+        // objects start empty rather than null.
+        internal static void FillSerialized(object target)
+        {
+            if (target.GetType().Assembly == typeof(Host).Assembly)
+                return;
+            foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(target) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || typeof(Object).IsAssignableFrom(t))
+                    continue;
+                if (t.IsArray)
+                    f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                    f.SetValue(target, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null && t.Assembly != typeof(Host).Assembly)
+                    f.SetValue(target, Activator.CreateInstance(t));
+            }
         }
 
         // ---- lifecycle ----
@@ -422,7 +445,7 @@ namespace UnityEngine
             {
                 Component c = startQueue.Dequeue();
                 Behaviour b = c as Behaviour;
-                if (c.destroyed || c.started || !c.gameObject.awake || (b != null && !b.enabled))
+                if (c.destroyed || c.started || !c.gameObject.awake || (b != null && !b.enabled) || Doomed(c))
                     continue;
                 c.started = true;
                 Call(c, "Start");
@@ -472,6 +495,19 @@ namespace UnityEngine
         {
             if ((object)obj != null && !obj.destroyed && !destroyQueue.Contains(obj))
                 destroyQueue.Add(obj);
+        }
+
+        // Whether the component or an object above it waits to be destroyed.
+        static bool Doomed(Component c)
+        {
+            if (destroyQueue.Contains(c))
+                return true;
+            for (Transform t = c.transform; t != null; t = t.parent)
+            {
+                if (destroyQueue.Contains(t.gameObject))
+                    return true;
+            }
+            return false;
         }
 
         static void ProcessDestroys()

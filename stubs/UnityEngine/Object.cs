@@ -161,6 +161,7 @@ namespace UnityEngine
                     AddComponent(req.m_Type0);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
+            Host.FillSerialized(c);
             Attach(c);
             Host.ComponentAdded(c);
             return c;
