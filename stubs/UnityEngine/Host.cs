@@ -20,6 +20,7 @@ namespace UnityEngine
 
         static List<GameObject> live = new List<GameObject>();
         static List<GameObject> pending = new List<GameObject>();
+        static List<GameObject> assets = new List<GameObject>();
         static List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
@@ -85,7 +86,10 @@ namespace UnityEngine
         internal static void Created(GameObject go)
         {
             if (assetDepth > 0)
+            {
                 go.asset = true;
+                assets.Add(go);
+            }
             else if (suspend > 0)
             {
                 go.pending = true;
@@ -582,17 +586,18 @@ namespace UnityEngine
             Application.isLoadingLevel = false;
         }
 
-        // Drops every object and registration (between tests).
+        // Ends the run as leaving play mode does (every object destroyed), and drops every registration.
         public static void Reset()
         {
-            foreach (GameObject go in live.Concat(pending))
+            Application.isLoadingLevel = true;
+            foreach (GameObject go in live.Concat(pending).Concat(assets).ToArray())
             {
-                go.destroyed = true;
-                foreach (Component c in go.components)
-                    c.destroyed = true;
+                if (go.transform.parent == null)
+                    DestroyNow(go);
             }
             live.Clear();
             pending.Clear();
+            assets.Clear();
             destroyQueue.Clear();
             startQueue.Clear();
             scenes.Clear();
