@@ -90,8 +90,8 @@ public static class Program
 	{
 		for (int i = 0; i < count && !Host.QuitRequested; i++)
 		{
-			// Online, frames keep to the clock, so that the network's messages come in between them.
-			if (PhotonNetwork.connected && !PhotonNetwork.offlineMode)
+			// Unless offline, frames keep to the clock, so that the network's messages come in between them.
+			if (!PhotonNetwork.offlineMode)
 				System.Threading.Thread.Sleep((int)(Host.FrameTime * 1000));
 			Host.Step();
 			Report();

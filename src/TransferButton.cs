@@ -9,6 +9,13 @@ public abstract class TransferButton : MonoBehaviour {
 	protected System.Collections.Generic.List<EventDelegate> OnClick;
 	public virtual void Transfer() {
 	}
+	protected virtual void Awake() {
+		// Hooks Transfer to the trigger's clicks, once.
+		MyDelegate = new EventDelegate(this, "Transfer");
+		OnClick = trigger.onClick;
+		if (!OnClick.Contains(MyDelegate))
+			OnClick.Add(MyDelegate);
+	}
 	protected virtual void AutoFillValues() {
 	}
 }

@@ -590,10 +590,14 @@ namespace UnityEngine
         public static void Reset()
         {
             Application.isLoadingLevel = true;
-            foreach (GameObject go in live.Concat(pending).Concat(assets).ToArray())
+            // Until none is left: OnDestroy handlers may make new objects (a singleton found missing).
+            while (live.Concat(pending).Concat(assets).Any(go => !go.destroyed))
             {
-                if (go.transform.parent == null)
-                    DestroyNow(go);
+                foreach (GameObject go in live.Concat(pending).Concat(assets).ToArray())
+                {
+                    if (go.transform.parent == null)
+                        DestroyNow(go);
+                }
             }
             live.Clear();
             pending.Clear();

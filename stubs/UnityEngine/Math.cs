@@ -129,6 +129,7 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q)
         {
+            q = Normalize(q);
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
 
@@ -209,7 +210,7 @@ namespace UnityEngine
                 a.z + (b.z * sign - a.z) * t, a.w + (b.w * sign - a.w) * t));
         }
 
-        static Quaternion Normalize(Quaternion q)
+        internal static Quaternion Normalize(Quaternion q)
         {
             float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return m < 1e-6f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
