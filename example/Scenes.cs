@@ -17,7 +17,7 @@ public static class Scenes
 
 	static AudioClip shotClip, explosionClip, clickClip, startClip, musicClip;
 	static GameObject playerBullet, enemyBullet, goldDrop, healthDrop, enemyTank, patrolTank;
-	static GameObject[] playerTanks;
+	static GameObject[] playerTanks, shopTanks;
 	// The UI sits under its own root, away from the battlefield, as NGUI's does.
 	static Transform uiRoot;
 
@@ -37,6 +37,13 @@ public static class Scenes
 		enemyTank = Host.Prefab(() => EnemyTank(false));
 		patrolTank = Host.Prefab(() => EnemyTank(true));
 		// Each tank type has a prefab for either team; the second team's plays the opponent online.
+		// The shop's tanks: what Player selects, with the power-ups each comes with (none here).
+		shopTanks = new GameObject[2];
+		for (int i = 0; i < shopTanks.Length; i++)
+		{
+			TankType type = (TankType)i;
+			shopTanks[i] = Host.Prefab(() => new GameObject(type.ToString()).AddComponent<TankPowerUps>().gameObject);
+		}
 		playerTanks = new GameObject[4];
 		for (int i = 0; i < playerTanks.Length; i++)
 		{
@@ -175,7 +182,7 @@ public static class Scenes
 		tower = Go("Tower", go.transform).AddComponent<TankTower>();
 		tower.bulletPrefab = bullet;
 		tower.recoil = 0.2f;
-		GameObject point = Go("ShotPoint", tower.transform, 0, 0, 0.8f);
+		GameObject point = Go("ShotPoint", tower.transform, 0, 0, 1);
 		point.AddComponent<ParticleSystem>();
 		ShotPoint shotPoint = point.AddComponent<ShotPoint>();
 		shotPoint.shotFlare = point.GetComponent<ParticleSystem>();
@@ -192,7 +199,6 @@ public static class Scenes
 		TankTower tower;
 		Transform director;
 		Hull(name, team, destroyable, playerBullet, out tower, out director);
-		go.AddComponent<TankPowerUps>();
 		go.AddComponent<NetPlayerPowerUps>();
 		go.AddComponent<PlayerHost>();
 		NetMovingPlayer moving = go.AddComponent<NetMovingPlayer>();
@@ -417,7 +423,7 @@ public static class Scenes
 		go.AddComponent<AdsSubscription>();
 		go.AddComponent<PurchaseManager>();
 		Player player = go.AddComponent<Player>();
-		player.tanks = new GameObject[] { playerTanks[0], playerTanks[2] };
+		player.tanks = shopTanks;
 		player.currentVersion = "1.1";
 		go.AddComponent<LevelLoadingController>().multiplayerScene = Arena;
 		go.AddComponent<PhotonConnection>();

@@ -26,6 +26,11 @@ public class AttackerPlayer : Attacker {
         base.Update();
         tankTower.UpdateTowerRotation();
 
+        if (shotTimer < shotDelay)
+        {
+            shotTimer += ds.dTime;
+        }
+
         if (cooldownTimer > 0)
         {
             cooldownTimer -= ds.dTime;

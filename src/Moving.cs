@@ -23,8 +23,9 @@ public class Moving : MonoBehaviour
 		tform = transform;
 		
 		rbody = rigidbody;
-		// Mass is read only here, so later mass changes do not change the force.
-		mv = maxSpeed * rbody.mass;
+		// Mass is read only here, so later mass changes do not change the force; maxSpeed is read
+		// each step, so a speed power-up counts.
+		mv = rbody.mass;
 		
 
 		ds = DynamicSettings.instance;
@@ -42,7 +43,7 @@ public class Moving : MonoBehaviour
 	
 	protected virtual void FixedUpdate ()
 	{
-		rbody.AddForce(moveDirection*mv*ds.fdTime, ForceMode.Force);
+		rbody.AddForce(moveDirection*maxSpeed*mv*ds.fdTime, ForceMode.Force);
 	}
 	
 	public void SetMovement(Vector3 direction)

@@ -133,6 +133,7 @@ public class MovingByPatterns : MonoBehaviour
         }
 
         CurrentPattern = newPattern;
+        CurrentPattern.BeforeChangePattern(this);
     }
 
     public void RequestChangeWaypoint()
@@ -145,6 +146,7 @@ public class MovingByPatterns : MonoBehaviour
     void ChangeWaypoint()
     {
         CurrentDestination = CurrentPattern.GetNextDestination(this);
+        CurrentState = State.Moving;
         // Gives the rigidbody a small initial push towards the target; it scales with frame time,
         // so it varies with frame rate.
         ThisMoving.GetComponent<Rigidbody>().velocity = (CurrentDestination - ThisMoving.transform.position).normalized

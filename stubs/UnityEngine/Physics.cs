@@ -116,6 +116,18 @@ namespace UnityEngine
             return new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
         }
 
+        // The outward normal of the face nearest to a point inside, and the distance to it.
+        internal Vector3 NearestFace(Vector3 p, out float gap)
+        {
+            Vector3 min = Min, max = Max;
+            float[] gaps = { p.x - min.x, max.x - p.x, p.y - min.y, max.y - p.y, p.z - min.z, max.z - p.z };
+            int face = Array.IndexOf(gaps, gaps.Min());
+            gap = gaps[face];
+            float[] n = new float[3];
+            n[face / 2] = face % 2 == 0 ? -1 : 1;
+            return new Vector3(n[0], n[1], n[2]);
+        }
+
         internal override bool Contains(Vector3 p)
         {
             Vector3 min = Min, max = Max;
@@ -308,6 +320,13 @@ namespace UnityEngine
                     return false;
                 depth = reach - d.magnitude;
                 normal = d.sqrMagnitude > 1e-8f ? d.normalized : Vector3.up;
+                if (d.sqrMagnitude <= 1e-8f && other is BoxCollider)
+                {
+                    // The centre went inside the box: out through the nearest face.
+                    float gap;
+                    normal = ((BoxCollider)other).NearestFace(c, out gap);
+                    depth = gap + s.WorldRadius;
+                }
                 if (s == sb)
                     normal = -normal;
                 return true;
