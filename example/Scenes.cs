@@ -38,13 +38,13 @@ public static class Scenes
 		patrolTank = Host.Prefab(() => EnemyTank(true));
 		// Each tank type has a prefab for either team; the second team's plays the opponent online.
 		// The shop's tanks: what Player selects, with the power-ups each comes with (none here).
-		shopTanks = new GameObject[2];
+		shopTanks = new GameObject[4];
 		for (int i = 0; i < shopTanks.Length; i++)
 		{
 			TankType type = (TankType)i;
 			shopTanks[i] = Host.Prefab(() => new GameObject(type.ToString()).AddComponent<TankPowerUps>().gameObject);
 		}
-		playerTanks = new GameObject[4];
+		playerTanks = new GameObject[8];
 		for (int i = 0; i < playerTanks.Length; i++)
 		{
 			TankType type = (TankType)(i / 2);
@@ -342,8 +342,8 @@ public static class Scenes
 		GameObject shopPanel = Panel("ShopPanel", null);
 		GoldLabel("ShopGold", shopPanel.transform);
 		GameObject tanksPanel = Panel("TanksPanel", null);
-		ShopEntry(tanksPanel.transform, "BattleTank", 0, 0, true);
-		ShopEntry(tanksPanel.transform, "ScoutTank", 200, 1, true);
+		for (int i = 0; i < shopTanks.Length; i++)
+			ShopEntry(tanksPanel.transform, shopTanks[i].name, i * 200, i, true);
 		GameObject powerUpsPanel = Panel("PowerUpsPanel", null);
 		ShopEntry(powerUpsPanel.transform, "PU_Health", 50, 0, false);
 		ShopEntry(powerUpsPanel.transform, "PU_Speed", 50, 0, false);
@@ -476,7 +476,7 @@ public static class Scenes
 		inst.team2StartPos = new Transform[] { Go("Start2", null, 0, 0.5f, 6).transform };
 		inst.team2StartPos[0].rotation = Quaternion.Euler(0, 180, 0);
 		TankDataManager tankData = Go("TankDataManager", null).AddComponent<TankDataManager>();
-		tankData.tanksData = new TankData[] { Data(TankType.BattleTank, 0), Data(TankType.ScoutTank, 1) };
+		tankData.tanksData = new TankData[] { Data(TankType.BattleTank, 0), Data(TankType.ScoutTank, 1), Data(TankType.HeavyTank, 2), Data(TankType.Devastator, 3) };
 
 		GameObject level = Go("Level", null);
 		level.AddComponent<LevelController>();

@@ -50,6 +50,9 @@ public class LevelLoadingController : MonoBehaviour
 	{
 		if (GameType == GameType.SinglePlayer)
 		{
+			// A single player game is offline; a connection left open by the multiplayer screens closes.
+			if (!PhotonNetwork.offlineMode)
+				PhotonNetwork.Disconnect();
 			PhotonNetwork.offlineMode = true;
 			CurrentSingleLevel = NextSingleLevel;
 			LoadGame();

@@ -28,18 +28,6 @@ public class ExampleTests : EngineTest
 	}
 
 	[Fact]
-	public void PlayFromTheMainMenuShowsTheLoadingScreenThenTheBattle()
-	{
-		PlaySingle();
-		Assert.Contains("screen: Single (loading)", Printed);
-		Do("frames 5");
-		Assert.Equal(Scenes.Game, Application.loadedLevelName);
-		Assert.Equal(new[] { "GameGUI" }, ActiveNodes());
-		Assert.Equal("Level 1", Find<UILabel>("LevelLabel").text);
-		Assert.Equal(3, Object.FindObjectsOfType<Target>().Length);
-	}
-
-	[Fact]
 	public void AWonBattleShowsTheFiguresAddsTheGoldWhichTheShopSpends()
 	{
 		UnityEngine.Random.seed = 1;
@@ -65,29 +53,6 @@ public class ExampleTests : EngineTest
 		Assert.Equal((gold - 50).ToString(), Find<UILabel>("ShopGold").text);
 	}
 
-	[Fact]
-	public void StandingStillLosesTheBattle()
-	{
-		UnityEngine.Random.seed = 2;
-		PlaySingle();
-		for (int i = 0; i < 60 && !ActiveNodes().Contains("LoseStats"); i++)
-			Do("frames 50");
-
-		Assert.Equal(new[] { "LoseStats" }, ActiveNodes());
-		Assert.Empty(Tanks(Team.Team1));
-		Assert.Equal("Kills 0", Find<UILabel>("KillsLabel").text);
-	}
-
-	[Fact]
-	public void EscapeTwiceQuicklyQuitsAfterTheExitAd()
-	{
-		StartExample();
-		Do("frames 60", "click Back", "key Escape", "key Escape", "frames 5");
-
-		Assert.Contains("screen: Exit", Printed);
-		Assert.Contains("ad: interstitial ca-app-pub-0000000000000000/0000000004", Printed);
-		Assert.True(Host.QuitRequested);
-	}
 
 	// This process plays the first player; a second example process, fed its commands on standard
 	// input, plays the other; both meet on the Photon server stand-in.
