@@ -10,14 +10,6 @@ namespace ExitGames.Client.Photon
     /// </summary>
     public class Hashtable : Dictionary<object, object>
     {
-        public Hashtable()
-        {
-        }
-
-        public Hashtable(int capacity) : base(capacity)
-        {
-        }
-
         public new object this[object key]
         {
             get
@@ -29,19 +21,6 @@ namespace ExitGames.Client.Photon
             {
                 base[key] = value;
             }
-        }
-
-        /// <summary>
-        /// Copies the entries into a new table.
-        /// </summary>
-        internal Hashtable Copy()
-        {
-            Hashtable copy = new Hashtable(Count);
-            foreach (KeyValuePair<object, object> pair in this)
-            {
-                copy.Add(pair.Key, pair.Value);
-            }
-            return copy;
         }
 
         /// <summary>

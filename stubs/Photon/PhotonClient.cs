@@ -25,7 +25,7 @@ public sealed class PhotonClient : IDisposable
     /// <summary>
     /// "host:port" of the last Connect.
     /// </summary>
-    public string Address { get; private set; }
+    internal string Address { get; private set; }
 
     /// <summary>
     /// True while the TCP connection is up.
@@ -138,7 +138,7 @@ public sealed class PhotonClient : IDisposable
     /// <summary>
     /// Takes the next queued message without waiting.
     /// </summary>
-    public bool TryReceive(out PhotonMessage message)
+    internal bool TryReceive(out PhotonMessage message)
     {
         return incoming.TryTake(out message);
     }
@@ -155,7 +155,7 @@ public sealed class PhotonClient : IDisposable
     /// <summary>
     /// Closes the connection. Nothing more is queued after this.
     /// </summary>
-    public void Close()
+    internal void Close()
     {
         closed = true;
         if (tcp != null)

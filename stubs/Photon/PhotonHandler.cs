@@ -2,7 +2,7 @@
 // sends serialized views, once a frame on the game's thread.
 using UnityEngine;
 
-public class PhotonHandler : MonoBehaviour
+internal class PhotonHandler : MonoBehaviour
 {
     void Update()
     {

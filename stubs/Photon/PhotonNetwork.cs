@@ -2,12 +2,10 @@
 // serialized views, over one PhotonClient connection to a PhotonServer (or offline, with no server).
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using ExitGames.Client.Photon;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 
 public static class PhotonNetwork
@@ -17,16 +15,18 @@ public static class PhotonNetwork
         Disconnected,
         Connecting,     // TCP connect under way
         Connected,      // TCP up, waiting for Welcome
-        Ready,          // on the master server (in the lobby when autoJoinLobby)
+        Ready,          // on the master server, in the lobby
         Joining,
-        InRoom,
-        Leaving
+        InRoom
     }
 
     // Kinds of event payloads: object[] { kind, ... }.
     const byte EventRpc = 1;            // viewId int, method string, args object[]
     const byte EventInstantiate = 2;    // prefab string, position Vector3, rotation Quaternion, viewIds object[] of int
     const byte EventSerialize = 3;      // then pairs: viewId int, values object[]
+
+    // How many times a second the views owned here are serialized.
+    const int SendRateOnSerialize = 10;
 
     static readonly string DefaultServer = "127.0.0.1:" + PhotonServer.DefaultPort;
     const string OfflineRoomName = "offline room";
@@ -35,7 +35,6 @@ public static class PhotonNetwork
     static State state;
     static bool offline;
     static string gameVersion;
-    static string leftRoomName;
     static Room currentRoom;
     static int masterActor;
     static readonly PhotonPlayer localPlayer = new PhotonPlayer(true, -1, string.Empty);
@@ -46,19 +45,9 @@ public static class PhotonNetwork
     static readonly List<string> pendingCallbacks = new List<string>();
     static readonly Dictionary<Type, MethodInfo> serializeMethods = new Dictionary<Type, MethodInfo>();
     static readonly Dictionary<(Type, string), MethodInfo[]> rpcMethods = new Dictionary<(Type, string), MethodInfo[]>();
-    static readonly Stopwatch clock = Stopwatch.StartNew();
-    static double serverTimeOffset;
     static int lastViewNumber;
     static float serializeTimer;
     static PhotonHandler handler;
-
-    static PhotonNetwork()
-    {
-        autoJoinLobby = true;
-        isMessageQueueRunning = true;
-        sendRate = 20;
-        sendRateOnSerialize = 10;
-    }
 
     // ---- state ----
 
@@ -92,24 +81,9 @@ public static class PhotonNetwork
     }
 
     /// <summary>
-    /// When true (the default), connecting ends in OnJoinedLobby; when false, in OnConnectedToMaster.
-    /// </summary>
-    public static bool autoJoinLobby { get; set; }
-
-    /// <summary>
     /// While false, received messages stay queued.
     /// </summary>
-    public static bool isMessageQueueRunning { get; set; }
-
-    /// <summary>
-    /// Kept for PUN compatibility; messages go out as they are made.
-    /// </summary>
-    public static int sendRate { get; set; }
-
-    /// <summary>
-    /// How many times a second the views owned here are serialized.
-    /// </summary>
-    public static int sendRateOnSerialize { get; set; }
+    public static bool isMessageQueueRunning { get; set; } = true;
 
     public static bool connected
     {
@@ -120,18 +94,9 @@ public static class PhotonNetwork
         }
     }
 
-    public static bool connectedAndReady
-    {
-        get
-        {
-            EnsureHandlerIfOnline();
-            return offline || (client != null && (state == State.Ready || state == State.InRoom));
-        }
-    }
-
     public static bool insideLobby
     {
-        get { return !offline && client != null && state == State.Ready && autoJoinLobby; }
+        get { return !offline && client != null && state == State.Ready; }
     }
 
     public static bool inRoom
@@ -192,8 +157,8 @@ public static class PhotonNetwork
 
     /// <summary>
     /// Starts connecting to the server named by PHOTON_SERVER ("host:port", default 127.0.0.1:5055) and
-    /// returns at once. Ends in OnConnectedToPhoton and then OnJoinedLobby (or OnConnectedToMaster), or in
-    /// OnFailedToConnectToPhoton. Rooms are only shared between clients of the same gameVersion.
+    /// returns at once. Ends in OnConnectedToPhoton and then OnJoinedLobby, or in OnFailedToConnectToPhoton.
+    /// Rooms are only shared between clients of the same gameVersion.
     /// </summary>
     public static bool ConnectUsingSettings(string gameVersion)
     {
@@ -299,15 +264,6 @@ public static class PhotonNetwork
     }
 
     /// <summary>
-    /// Creates a room (a null name lets the server pick one); OnCreatedRoom and OnJoinedRoom, or
-    /// OnPhotonCreateRoomFailed follow.
-    /// </summary>
-    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
-    {
-        return CreateRoom(PhotonOp.CreateRoom, roomName, roomOptions);
-    }
-
-    /// <summary>
     /// Joins the named room, creating it when there is none; OnJoinedRoom (after OnCreatedRoom when
     /// created) or OnPhotonJoinRoomFailed follow.
     /// </summary>
@@ -318,26 +274,18 @@ public static class PhotonNetwork
             Debug.LogError("PhotonNetwork.JoinOrCreateRoom needs a room name");
             return false;
         }
-        return CreateRoom(PhotonOp.JoinOrCreate, roomName, roomOptions);
-    }
-
-    static bool CreateRoom(PhotonOp op, string roomName, RoomOptions options)
-    {
-        if (options == null)
-        {
-            options = new RoomOptions();
-        }
+        RoomOptions options = roomOptions ?? new RoomOptions();
         if (offline)
         {
-            return JoinOfflineRoom(roomName ?? OfflineRoomName, options, true);
+            return JoinOfflineRoom(roomName, options, true);
         }
-        if (!CanJoin(op.ToString()))
+        if (!CanJoin("JoinOrCreateRoom"))
         {
             return false;
         }
         state = State.Joining;
-        return client.Send(op, roomName, options.isOpen, options.isVisible, options.maxPlayers,
-            options.customRoomProperties ?? new Hashtable(), localPlayer.name, localPlayer.customProperties);
+        return client.Send(PhotonOp.JoinOrCreate, roomName, options.isOpen, options.isVisible, options.maxPlayers,
+            localPlayer.name, localPlayer.customProperties);
     }
 
     static bool CanJoin(string what)
@@ -362,39 +310,13 @@ public static class PhotonNetwork
         {
             options = new RoomOptions();
         }
-        currentRoom = new Room(roomName, options.isOpen, options.isVisible, options.maxPlayers, options.customRoomProperties);
+        currentRoom = new Room(roomName, options.isOpen, options.isVisible, options.maxPlayers, null);
         if (created)
         {
             Host.Broadcast("OnCreatedRoom");
         }
         Host.Broadcast("OnJoinedRoom");
         return true;
-    }
-
-    /// <summary>
-    /// Leaves the room; this client's copies of networked objects are destroyed, OnLeftRoom follows.
-    /// </summary>
-    public static bool LeaveRoom()
-    {
-        if (offline)
-        {
-            if (currentRoom == null)
-            {
-                return false;
-            }
-            LeaveRoomLocally();
-            Host.Broadcast("OnLeftRoom");
-            return true;
-        }
-        if (client == null || (state != State.InRoom && state != State.Joining))
-        {
-            Debug.LogError("PhotonNetwork.LeaveRoom: not in a room");
-            return false;
-        }
-        state = State.Leaving;
-        leftRoomName = currentRoom != null ? currentRoom.name : "(being joined)";
-        LeaveRoomLocally();
-        return client.Send(PhotonOp.Leave);
     }
 
     // Forgets the room and destroys the objects instantiated through the network.
@@ -636,7 +558,7 @@ public static class PhotonNetwork
         }
         if (offline)
         {
-            InvokeRpc(view, methodName, args, new PhotonMessageInfo(localPlayer, Now, view));
+            InvokeRpc(view, methodName, args);
             return;
         }
         if (state != State.InRoom)
@@ -645,38 +567,13 @@ public static class PhotonNetwork
             return;
         }
         object[] payload = { EventRpc, view.viewID, methodName, args };
-        bool local = false;
-        switch (target)
+        if (target == PhotonTargets.AllViaServer)
         {
-            case PhotonTargets.All:
-                local = SendEvent(PhotonEventTarget.Others, false, payload);
-                break;
-            case PhotonTargets.Others:
-                SendEvent(PhotonEventTarget.Others, false, payload);
-                break;
-            case PhotonTargets.MasterClient:
-                if (isMasterClient)
-                {
-                    local = true;
-                }
-                else
-                {
-                    SendEvent(PhotonEventTarget.MasterClient, false, payload);
-                }
-                break;
-            case PhotonTargets.AllBuffered:
-                local = SendEvent(PhotonEventTarget.Others, true, payload);
-                break;
-            case PhotonTargets.OthersBuffered:
-                SendEvent(PhotonEventTarget.Others, true, payload);
-                break;
-            case PhotonTargets.AllViaServer:
-                SendEvent(PhotonEventTarget.All, false, payload);
-                break;
+            SendEvent(PhotonEventTarget.All, false, payload);
         }
-        if (local)
+        else if (SendEvent(PhotonEventTarget.Others, false, payload))
         {
-            InvokeRpc(view, methodName, args, new PhotonMessageInfo(localPlayer, Now, view));
+            InvokeRpc(view, methodName, args);
         }
     }
 
@@ -697,14 +594,14 @@ public static class PhotonNetwork
         return true;
     }
 
-    static void InvokeRpc(PhotonView view, string methodName, object[] args, PhotonMessageInfo info)
+    static void InvokeRpc(PhotonView view, string methodName, object[] args)
     {
         bool found = false;
         foreach (MonoBehaviour component in view.GetComponents<MonoBehaviour>())
         {
             foreach (MethodInfo method in RpcMethods(component.GetType(), methodName))
             {
-                object[] call = MatchArguments(method, args, info);
+                object[] call = MatchArguments(method, args);
                 if (call == null)
                 {
                     continue;
@@ -753,7 +650,7 @@ public static class PhotonNetwork
     }
 
     // The call's arguments if they fit the method (with a trailing PhotonMessageInfo when it has one); else null.
-    static object[] MatchArguments(MethodInfo method, object[] args, PhotonMessageInfo info)
+    static object[] MatchArguments(MethodInfo method, object[] args)
     {
         ParameterInfo[] parameters = method.GetParameters();
         bool withInfo = parameters.Length == args.Length + 1 && parameters[parameters.Length - 1].ParameterType == typeof(PhotonMessageInfo);
@@ -781,18 +678,12 @@ public static class PhotonNetwork
         }
         if (withInfo)
         {
-            call[parameters.Length - 1] = info;
+            call[parameters.Length - 1] = new PhotonMessageInfo();
         }
         return call;
     }
 
     // ---- the frame pump ----
-
-    // Server time in seconds (this process's own clock when not connected).
-    static double Now
-    {
-        get { return clock.Elapsed.TotalSeconds + serverTimeOffset; }
-    }
 
     static void EnsureHandlerIfOnline()
     {
@@ -875,10 +766,9 @@ public static class PhotonNetwork
                 Host.Broadcast("OnDisconnectedFromPhoton");
                 break;
             case PhotonOp.Welcome:
-                serverTimeOffset = (double)m[0] - clock.Elapsed.TotalSeconds;
                 state = State.Ready;
                 Host.Print("photon: connected to " + client.Address);
-                Host.Broadcast(autoJoinLobby ? "OnJoinedLobby" : "OnConnectedToMaster");
+                Host.Broadcast("OnJoinedLobby");
                 break;
             case PhotonOp.JoinedRoom:
                 if (state == State.Joining)
@@ -892,17 +782,7 @@ public static class PhotonNetwork
                     state = State.Ready;
                     PhotonOp request = (PhotonOp)(byte)m[0];
                     Debug.Log("photon: " + request + " failed: " + m[1]);
-                    Host.Broadcast(request == PhotonOp.JoinRandom ? "OnPhotonRandomJoinFailed"
-                        : request == PhotonOp.CreateRoom ? "OnPhotonCreateRoomFailed" : "OnPhotonJoinRoomFailed");
-                }
-                break;
-            case PhotonOp.LeftRoom:
-                if (state == State.Leaving)
-                {
-                    state = State.Ready;
-                    Host.Print("photon: left room " + leftRoomName);
-                    Host.Broadcast("OnLeftRoom");
-                    Host.Broadcast(autoJoinLobby ? "OnJoinedLobby" : "OnConnectedToMaster");
+                    Host.Broadcast(request == PhotonOp.JoinRandom ? "OnPhotonRandomJoinFailed" : "OnPhotonJoinRoomFailed");
                 }
                 break;
             default:
@@ -1015,7 +895,7 @@ public static class PhotonNetwork
                 currentRoom.SetFlags((bool)m[0], (bool)m[1]);
                 break;
             case PhotonOp.EventFrom:
-                ApplyEvent((int)m[0], (double)m[1], (byte[])m[2]);
+                ApplyEvent((int)m[0], (byte[])m[1]);
                 break;
             default:
                 Debug.Log("photon: unexpected message " + m);
@@ -1023,10 +903,9 @@ public static class PhotonNetwork
         }
     }
 
-    static void ApplyEvent(int senderActor, double time, byte[] data)
+    static void ApplyEvent(int senderActor, byte[] data)
     {
         object[] payload = (object[])PhotonWire.Decode(data);
-        PhotonPlayer sender = PlayerForWire(senderActor);
         switch ((byte)payload[0])
         {
             case EventRpc:
@@ -1038,7 +917,7 @@ public static class PhotonNetwork
                     Debug.LogError("PhotonNetwork: RPC " + payload[2] + " for view " + viewId + ", which does not exist here; dropped");
                     return;
                 }
-                InvokeRpc(view, (string)payload[2], (object[])payload[3] ?? new object[0], new PhotonMessageInfo(sender, time, view));
+                InvokeRpc(view, (string)payload[2], (object[])payload[3] ?? new object[0]);
                 break;
             }
             case EventInstantiate:
@@ -1058,7 +937,7 @@ public static class PhotonNetwork
                         }
                         continue;
                     }
-                    CallSerialize(view, new PhotonStream(false, (object[])payload[i + 1]), new PhotonMessageInfo(sender, time, view));
+                    CallSerialize(view, new PhotonStream(false, (object[])payload[i + 1]));
                 }
                 break;
         }
@@ -1088,13 +967,13 @@ public static class PhotonNetwork
 
     static void SerializeViews()
     {
-        if (offline || state != State.InRoom || sendRateOnSerialize <= 0)
+        if (offline || state != State.InRoom)
         {
             serializeTimer = 0;
             return;
         }
         serializeTimer += Time.unscaledDeltaTime;
-        if (serializeTimer < 1f / sendRateOnSerialize)
+        if (serializeTimer < 1f / SendRateOnSerialize)
         {
             return;
         }
@@ -1111,11 +990,12 @@ public static class PhotonNetwork
                 continue;
             }
             PhotonStream stream = new PhotonStream(true, null);
-            CallSerialize(view, stream, new PhotonMessageInfo(localPlayer, Now, view));
-            if (stream.Count > 0)
+            CallSerialize(view, stream);
+            object[] values = stream.ToArray();
+            if (values.Length > 0)
             {
                 payload.Add(view.viewID);
-                payload.Add(stream.ToArray());
+                payload.Add(values);
             }
         }
         if (payload.Count > 1)
@@ -1124,7 +1004,7 @@ public static class PhotonNetwork
         }
     }
 
-    static void CallSerialize(PhotonView view, PhotonStream stream, PhotonMessageInfo info)
+    static void CallSerialize(PhotonView view, PhotonStream stream)
     {
         foreach (MonoBehaviour component in view.GetComponents<MonoBehaviour>())
         {
@@ -1135,7 +1015,7 @@ public static class PhotonNetwork
             }
             try
             {
-                method.Invoke(component, new object[] { stream, info });
+                method.Invoke(component, new object[] { stream, new PhotonMessageInfo() });
             }
             catch (TargetInvocationException e)
             {

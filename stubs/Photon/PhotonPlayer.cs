@@ -3,14 +3,11 @@ using ExitGames.Client.Photon;
 
 public class PhotonPlayer
 {
-    readonly bool local;
-
     internal PhotonPlayer(bool isLocal, int id, string name)
     {
-        local = isLocal;
+        this.isLocal = isLocal;
         ID = id;
         this.name = name ?? string.Empty;
-        customProperties = new Hashtable();
     }
 
     /// <summary>
@@ -18,22 +15,14 @@ public class PhotonPlayer
     /// </summary>
     public int ID { get; internal set; }
 
-    public string name { get; set; }
+    internal string name { get; }
 
-    public bool isLocal
-    {
-        get { return local; }
-    }
-
-    public bool isMasterClient
-    {
-        get { return PhotonNetwork.IsMaster(this); }
-    }
+    internal bool isLocal { get; }
 
     /// <summary>
     /// Never null.
     /// </summary>
-    public Hashtable customProperties { get; internal set; }
+    public Hashtable customProperties { get; } = new Hashtable();
 
     /// <summary>
     /// Merges the properties in (a null value removes the key) and sends them to the room; everyone,
@@ -42,17 +31,6 @@ public class PhotonPlayer
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         PhotonNetwork.SetPlayerProperties(this, propertiesToSet);
-    }
-
-    public override bool Equals(object obj)
-    {
-        PhotonPlayer other = obj as PhotonPlayer;
-        return other != null && other.ID == ID;
-    }
-
-    public override int GetHashCode()
-    {
-        return ID;
     }
 
     public override string ToString()

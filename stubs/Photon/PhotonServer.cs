@@ -2,7 +2,6 @@
 // address that holds rooms, players and properties and passes on events between the players of a room.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -82,24 +81,21 @@ public sealed class PhotonServer
     readonly TcpListener listener;
     readonly List<Peer> peers = new List<Peer>();
     readonly List<ServerRoom> rooms = new List<ServerRoom>();
-    readonly Stopwatch clock = Stopwatch.StartNew();
     int nextPeerId = 1;
-    int nextRoomNumber = 1;
     volatile bool stopped;
 
-    /// <summary>
-    /// Receives one line per notable event (connections, joins, leaves); null for silence.
-    /// </summary>
-    public Action<string> Log;
+    // Receives one line per notable event (connections, joins, leaves); null for silence.
+    readonly Action<string> log;
 
     /// <summary>
     /// The port listened on (the chosen one when started with port 0).
     /// </summary>
     public int Port { get; private set; }
 
-    PhotonServer(int port)
+    PhotonServer(int port, Action<string> log)
     {
         listener = new TcpListener(IPAddress.Loopback, port);
+        this.log = log;
     }
 
     /// <summary>
@@ -110,13 +106,10 @@ public sealed class PhotonServer
         return Start(port, null);
     }
 
-    /// <summary>
-    /// Starts listening on 127.0.0.1:port (0: any free port) with a log and returns.
-    /// </summary>
-    public static PhotonServer Start(int port, Action<string> log)
+    // Starts listening on 127.0.0.1:port (0: any free port) with a log and returns.
+    static PhotonServer Start(int port, Action<string> log)
     {
-        PhotonServer server = new PhotonServer(port);
-        server.Log = log;
+        PhotonServer server = new PhotonServer(port, log);
         server.listener.Start();
         server.Port = ((IPEndPoint)server.listener.LocalEndpoint).Port;
         Thread accept = new Thread(server.AcceptLoop);
@@ -171,16 +164,10 @@ public sealed class PhotonServer
 
     void Write(string line)
     {
-        Action<string> log = Log;
         if (log != null)
         {
             log(line);
         }
-    }
-
-    double Now
-    {
-        get { return clock.Elapsed.TotalSeconds; }
     }
 
     void AcceptLoop()
@@ -253,7 +240,7 @@ public sealed class PhotonServer
     }
 
     /// <summary>
-    /// Removes a peer (left the room, closed the connection). Called under the lock.
+    /// Removes a peer (its connection closed or broke, or it was kicked). Called under the lock.
     /// </summary>
     void Drop(Peer peer)
     {
@@ -301,18 +288,13 @@ public sealed class PhotonServer
         {
             case PhotonOp.Hello:
                 peer.GameVersion = message[0] as string ?? "";
-                Send(peer, PhotonOp.Welcome, Now);
+                Send(peer, PhotonOp.Welcome);
                 break;
             case PhotonOp.JoinRandom:
                 HandleJoinRandom(peer, message);
                 break;
-            case PhotonOp.CreateRoom:
             case PhotonOp.JoinOrCreate:
-                HandleCreate(peer, message);
-                break;
-            case PhotonOp.Leave:
-                LeaveRoom(peer);
-                Send(peer, PhotonOp.LeftRoom);
+                HandleJoinOrCreate(peer, message);
                 break;
             case PhotonOp.SetRoomProps:
                 if (peer.Room != null && message[0] is Hashtable)
@@ -382,21 +364,22 @@ public sealed class PhotonServer
         Send(peer, PhotonOp.JoinFailed, (byte)message.Op, "no open room");
     }
 
-    void HandleCreate(Peer peer, PhotonMessage message)
+    void HandleJoinOrCreate(Peer peer, PhotonMessage message)
     {
         if (!CheckHello(peer, message.Op))
         {
             return;
         }
         string name = message[0] as string;
-        ServerRoom room = name != null ? FindRoom(peer.GameVersion, name) : null;
+        if (name == null)
+        {
+            Send(peer, PhotonOp.JoinFailed, (byte)message.Op, "no room name");
+            return;
+        }
+        ServerRoom room = FindRoom(peer.GameVersion, name);
         if (room != null)
         {
-            if (message.Op == PhotonOp.CreateRoom)
-            {
-                Send(peer, PhotonOp.JoinFailed, (byte)message.Op, "room " + name + " exists");
-            }
-            else if (!room.Open)
+            if (!room.Open)
             {
                 Send(peer, PhotonOp.JoinFailed, (byte)message.Op, "room " + name + " is closed");
             }
@@ -406,17 +389,9 @@ public sealed class PhotonServer
             }
             else
             {
-                Join(peer, room, false, message[5] as string, message[6] as Hashtable);
+                Join(peer, room, false, message[4] as string, message[5] as Hashtable);
             }
             return;
-        }
-        while (name == null)
-        {
-            string candidate = "room" + nextRoomNumber++;
-            if (FindRoom(peer.GameVersion, candidate) == null)
-            {
-                name = candidate;
-            }
         }
         room = new ServerRoom();
         room.Name = name;
@@ -424,10 +399,9 @@ public sealed class PhotonServer
         room.Open = !(message[1] is bool) || (bool)message[1];
         room.Visible = !(message[2] is bool) || (bool)message[2];
         room.MaxPlayers = message[3] is int ? Math.Max(0, (int)message[3]) : 0;
-        room.Props.Merge(message[4] as Hashtable);
         rooms.Add(room);
         Write("photon server: room " + name + " created (version " + room.GameVersion + ")");
-        Join(peer, room, true, message[5] as string, message[6] as Hashtable);
+        Join(peer, room, true, message[4] as string, message[5] as Hashtable);
     }
 
     ServerRoom FindRoom(string gameVersion, string name)
@@ -464,7 +438,7 @@ public sealed class PhotonServer
             peer.Actor, room.MasterActor, players);
         foreach (CachedEvent cached in room.Cache)
         {
-            Send(peer, PhotonOp.EventFrom, cached.Actor, Now, cached.Payload);
+            Send(peer, PhotonOp.EventFrom, cached.Actor, cached.Payload);
         }
         Write("photon server: " + peer + " joined (" + room.Players.Count + "/" + room.MaxPlayers + ")");
     }
@@ -544,16 +518,11 @@ public sealed class PhotonServer
             cached.Payload = payload;
             room.Cache.Add(cached);
         }
-        double now = Now;
-        int master = room.MasterActor;
         foreach (Peer player in room.Players)
         {
-            bool wanted = target == PhotonEventTarget.All
-                || (target == PhotonEventTarget.Others && player != peer)
-                || (target == PhotonEventTarget.MasterClient && player.Actor == master);
-            if (wanted)
+            if (target == PhotonEventTarget.All || player != peer)
             {
-                Send(player, PhotonOp.EventFrom, peer.Actor, now, payload);
+                Send(player, PhotonOp.EventFrom, peer.Actor, payload);
             }
         }
     }

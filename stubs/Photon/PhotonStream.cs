@@ -1,5 +1,5 @@
 // Stands in for PUN's PhotonStream and PhotonMessageInfo: the values a serialized view writes and
-// its remote copies read, and who sent a message when.
+// its remote copies read, and the message info that OnPhotonSerializeView and RPC methods may take.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,57 +18,6 @@ public class PhotonStream
     public bool isWriting
     {
         get { return writing; }
-    }
-
-    public bool isReading
-    {
-        get { return !writing; }
-    }
-
-    /// <summary>
-    /// Number of values in the stream.
-    /// </summary>
-    public int Count
-    {
-        get { return values.Count; }
-    }
-
-    public void SendNext(object obj)
-    {
-        if (!writing)
-        {
-            Debug.LogError("PhotonStream.SendNext on a reading stream");
-            return;
-        }
-        values.Add(obj);
-    }
-
-    /// <summary>
-    /// The next value; null when none is left.
-    /// </summary>
-    public object ReceiveNext()
-    {
-        if (writing)
-        {
-            Debug.LogError("PhotonStream.ReceiveNext on a writing stream");
-            return null;
-        }
-        return next < values.Count ? values[next++] : null;
-    }
-
-    public void Serialize(ref bool value)
-    {
-        Pass(ref value);
-    }
-
-    public void Serialize(ref int value)
-    {
-        Pass(ref value);
-    }
-
-    public void Serialize(ref float value)
-    {
-        Pass(ref value);
     }
 
     public void Serialize(ref Vector2 value)
@@ -113,26 +62,12 @@ public class PhotonStream
     }
 }
 
+/// <summary>
+/// Who sent a message, and when, in PUN; nothing here, as no caller reads it.
+/// </summary>
 public class PhotonMessageInfo
 {
-    internal PhotonMessageInfo(PhotonPlayer sender, double timestamp, PhotonView view)
+    internal PhotonMessageInfo()
     {
-        this.sender = sender;
-        this.timestamp = timestamp;
-        photonView = view;
-    }
-
-    public PhotonPlayer sender { get; private set; }
-
-    public PhotonView photonView { get; private set; }
-
-    /// <summary>
-    /// Server time in seconds when it was sent.
-    /// </summary>
-    public double timestamp { get; private set; }
-
-    public override string ToString()
-    {
-        return "[PhotonMessageInfo " + sender + " view " + (photonView != null ? photonView.viewID : 0) + " at " + timestamp.ToString("0.000") + "]";
     }
 }

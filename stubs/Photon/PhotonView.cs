@@ -4,7 +4,6 @@ using UnityEngine;
 public class PhotonView : MonoBehaviour
 {
     int id;
-    int ownerActor;
 
     /// <summary>
     /// Setting it also sets ownerId to viewID / 1000 and makes the view findable by that id.
@@ -16,23 +15,19 @@ public class PhotonView : MonoBehaviour
         {
             int old = id;
             id = value;
-            ownerActor = value / 1000;
+            ownerId = value / 1000;
             PhotonNetwork.RegisterView(this, old);
         }
     }
 
-    public int ownerId
-    {
-        get { return ownerActor; }
-        set { ownerActor = value; }
-    }
+    public int ownerId { get; set; }
 
     /// <summary>
     /// The room's player with ownerId (the local player offline when the ids match); null if none.
     /// </summary>
     public PhotonPlayer owner
     {
-        get { return PhotonNetwork.PlayerForOwner(ownerActor); }
+        get { return PhotonNetwork.PlayerForOwner(ownerId); }
     }
 
     /// <summary>
@@ -40,7 +35,7 @@ public class PhotonView : MonoBehaviour
     /// </summary>
     public bool isMine
     {
-        get { return ownerActor == PhotonNetwork.player.ID || (ownerActor == 0 && PhotonNetwork.isMasterClient); }
+        get { return ownerId == PhotonNetwork.player.ID || (ownerId == 0 && PhotonNetwork.isMasterClient); }
     }
 
     /// <summary>
@@ -54,10 +49,5 @@ public class PhotonView : MonoBehaviour
     void OnDestroy()
     {
         PhotonNetwork.UnregisterView(this);
-    }
-
-    public override string ToString()
-    {
-        return "View " + id + " on " + (gameObject != null ? gameObject.name : "null") + (isMine ? " (mine)" : "");
     }
 }

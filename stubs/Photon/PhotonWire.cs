@@ -17,13 +17,9 @@ public enum PhotonOp : byte
     Hello = 1,
     /// <summary>playerName string, playerProps Hashtable. Answered by JoinedRoom or JoinFailed.</summary>
     JoinRandom = 2,
-    /// <summary>roomName string (null: the server picks one), open bool, visible bool, maxPlayers int (0: no limit),
-    /// roomProps Hashtable, playerName string, playerProps Hashtable. Answered by JoinedRoom or JoinFailed.</summary>
-    CreateRoom = 3,
-    /// <summary>Same arguments as CreateRoom; joins the room when it exists.</summary>
+    /// <summary>roomName string, open bool, visible bool, maxPlayers int (0: no limit), playerName string,
+    /// playerProps Hashtable. Joins the room, creating it when there is none. Answered by JoinedRoom or JoinFailed.</summary>
     JoinOrCreate = 4,
-    /// <summary>No arguments. Answered by LeftRoom.</summary>
-    Leave = 5,
     /// <summary>changes Hashtable (a null value removes the key). Everyone in the room gets RoomProps.</summary>
     SetRoomProps = 6,
     /// <summary>actor int, changes Hashtable. Everyone in the room gets PlayerProps.</summary>
@@ -36,16 +32,14 @@ public enum PhotonOp : byte
     Event = 10,
 
     // Server to client.
-    /// <summary>serverTime double (seconds).</summary>
+    /// <summary>No arguments.</summary>
     Welcome = 20,
     /// <summary>created bool, roomName string, open bool, visible bool, maxPlayers int, roomProps Hashtable,
     /// yourActor int, masterActor int, players object[] of object[] {actor int, name string, props Hashtable}.
-    /// The room's cached events follow as Event messages.</summary>
+    /// The room's cached events follow as EventFrom messages.</summary>
     JoinedRoom = 21,
     /// <summary>request byte (the PhotonOp that failed), reason string.</summary>
     JoinFailed = 22,
-    /// <summary>No arguments.</summary>
-    LeftRoom = 23,
     /// <summary>actor int, name string, props Hashtable.</summary>
     PlayerJoined = 24,
     /// <summary>actor int, masterActor int (after the leave).</summary>
@@ -56,7 +50,7 @@ public enum PhotonOp : byte
     PlayerProps = 27,
     /// <summary>open bool, visible bool.</summary>
     RoomFlags = 28,
-    /// <summary>senderActor int, serverTime double, payload byte[] (as sent with the Event request).</summary>
+    /// <summary>senderActor int, payload byte[] (as sent with the Event request).</summary>
     EventFrom = 29,
 
     // Put in a PhotonClient's queue by the client itself, never sent.
@@ -69,13 +63,12 @@ public enum PhotonOp : byte
 }
 
 /// <summary>
-/// Who gets an Event: the other players of the room, all of them (the sender too) or the master client.
+/// Who gets an Event: the other players of the room or all of them (the sender too).
 /// </summary>
-public enum PhotonEventTarget : byte
+internal enum PhotonEventTarget : byte
 {
     Others = 0,
-    All = 1,
-    MasterClient = 2
+    All = 1
 }
 
 /// <summary>
@@ -84,9 +77,9 @@ public enum PhotonEventTarget : byte
 public sealed class PhotonMessage
 {
     public readonly PhotonOp Op;
-    public readonly object[] Args;
+    internal readonly object[] Args;
 
-    public PhotonMessage(PhotonOp op, params object[] args)
+    internal PhotonMessage(PhotonOp op, params object[] args)
     {
         Op = op;
         Args = args ?? new object[0];
@@ -117,7 +110,7 @@ public sealed class PhotonMessage
 /// The binary encoding: every value is a type tag and its data. Frames are a 4-byte little-endian
 /// length, the op byte, an argument count and the arguments.
 /// </summary>
-public static partial class PhotonWire
+internal static partial class PhotonWire
 {
     const int MaxFrame = 16 * 1024 * 1024;
 
@@ -137,7 +130,7 @@ public static partial class PhotonWire
     /// <summary>
     /// Encodes one value (an event payload, for instance) into bytes.
     /// </summary>
-    public static byte[] Encode(object value)
+    internal static byte[] Encode(object value)
     {
         using (MemoryStream memory = new MemoryStream())
         {
@@ -152,7 +145,7 @@ public static partial class PhotonWire
     /// <summary>
     /// Decodes bytes made by Encode.
     /// </summary>
-    public static object Decode(byte[] data)
+    internal static object Decode(byte[] data)
     {
         using (BinaryReader reader = new BinaryReader(new MemoryStream(data), Encoding.UTF8))
         {
@@ -354,7 +347,7 @@ public static partial class PhotonWire
             case TagHashtable:
             {
                 int count = ReadCount(reader);
-                Hashtable table = new Hashtable(count);
+                Hashtable table = new Hashtable();
                 for (int i = 0; i < count; i++)
                 {
                     object key = ReadValue(reader);

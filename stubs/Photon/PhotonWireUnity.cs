@@ -3,7 +3,7 @@
 using System.IO;
 using UnityEngine;
 
-public static partial class PhotonWire
+internal static partial class PhotonWire
 {
     const byte TagVector2 = 20;
     const byte TagVector3 = 21;

@@ -12,11 +12,10 @@ public class Room
         isOpen = open;
         isVisible = visible;
         this.maxPlayers = maxPlayers;
-        customProperties = new Hashtable();
         customProperties.Merge(properties);
     }
 
-    public string name { get; private set; }
+    internal string name { get; }
 
     /// <summary>
     /// A closed room can't be joined. Setting it tells the server.
@@ -47,7 +46,7 @@ public class Room
     /// <summary>
     /// 0: no limit.
     /// </summary>
-    public int maxPlayers { get; private set; }
+    public int maxPlayers { get; }
 
     public int playerCount
     {
@@ -57,7 +56,7 @@ public class Room
     /// <summary>
     /// Never null.
     /// </summary>
-    public Hashtable customProperties { get; private set; }
+    public Hashtable customProperties { get; } = new Hashtable();
 
     /// <summary>
     /// Merges the properties in (a null value removes the key) and sends them to the room; everyone,
@@ -72,10 +71,5 @@ public class Room
     {
         isOpen = open;
         isVisible = visible;
-    }
-
-    public override string ToString()
-    {
-        return "Room '" + name + "' " + playerCount + "/" + maxPlayers + (isOpen ? "" : " closed") + (isVisible ? "" : " invisible");
     }
 }

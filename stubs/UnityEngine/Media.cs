@@ -75,7 +75,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool isPlaying;
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
@@ -85,8 +84,7 @@ namespace UnityEngine
 
         public void Play()
         {
-            isPlaying = clip != null;
-            if (isPlaying)
+            if (clip != null)
                 Host.Print("music: " + clip.name);
         }
     }

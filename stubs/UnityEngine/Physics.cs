@@ -18,7 +18,6 @@ namespace UnityEngine
         public float mass = 1f;
         public float drag;
         public Vector3 velocity;
-        public bool isKinematic;
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
@@ -54,7 +53,7 @@ namespace UnityEngine
         // Closest point of this collider to p.
         internal abstract Vector3 Closest(Vector3 p);
         internal abstract bool Contains(Vector3 p);
-        internal abstract bool Intersect(Ray ray, out float distance, out Vector3 normal);
+        internal abstract bool Intersect(Ray ray, out float distance);
     }
 
     public class SphereCollider : Collider
@@ -82,14 +81,13 @@ namespace UnityEngine
             return (p - WorldCenter).sqrMagnitude < WorldRadius * WorldRadius;
         }
 
-        internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
+        internal override bool Intersect(Ray ray, out float distance)
         {
             Vector3 m = ray.origin - WorldCenter;
             float b = Vector3.Dot(m, ray.direction);
             float c = m.sqrMagnitude - WorldRadius * WorldRadius;
             float disc = b * b - c;
             distance = -b - (float)Math.Sqrt(Math.Max(disc, 0));
-            normal = (ray.origin + ray.direction * distance - WorldCenter).normalized;
             return disc >= 0 && distance >= 0;
         }
     }
@@ -134,14 +132,13 @@ namespace UnityEngine
             return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
         }
 
-        internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
+        internal override bool Intersect(Ray ray, out float distance)
         {
             float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
             float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
             float[] lo = { Min.x, Min.y, Min.z };
             float[] hi = { Max.x, Max.y, Max.z };
             float near = float.MinValue, far = float.MaxValue;
-            int axis = 0;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1e-8f)
@@ -157,17 +154,10 @@ namespace UnityEngine
                     t1 = t2;
                     t2 = t;
                 }
-                if (t1 > near)
-                {
-                    near = t1;
-                    axis = i;
-                }
+                near = Math.Max(near, t1);
                 far = Math.Min(far, t2);
             }
             distance = near;
-            float[] n = new float[3];
-            n[axis] = d[axis] > 0 ? -1 : 1;
-            normal = new Vector3(n[0], n[1], n[2]);
             return near <= far && near >= 0;
         }
     }
@@ -190,7 +180,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
         public float distance;
         public Collider collider;
 
@@ -220,16 +209,14 @@ namespace UnityEngine
             foreach (Collider c in Colliders())
             {
                 float distance;
-                Vector3 normal;
                 // Triggers, and colliders the ray starts inside, are not hit.
-                if (c.isTrigger || c.Contains(ray.origin) || !c.Intersect(ray, out distance, out normal))
+                if (c.isTrigger || c.Contains(ray.origin) || !c.Intersect(ray, out distance))
                     continue;
                 if (!found || distance < hit.distance)
                 {
                     found = true;
                     hit.distance = distance;
                     hit.point = ray.origin + ray.direction * distance;
-                    hit.normal = normal;
                     hit.collider = c;
                 }
             }
@@ -245,8 +232,6 @@ namespace UnityEngine
         {
             foreach (Rigidbody body in Host.LiveComponents().OfType<Rigidbody>().ToList())
             {
-                if (body.isKinematic)
-                    continue;
                 body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
                 body.transform.position += body.velocity * dt;
             }
@@ -352,11 +337,10 @@ namespace UnityEngine
         // Pushes the moving bodies apart and reflects a velocity that points into the other.
         static void Resolve(Rigidbody ra, Rigidbody rb, Vector3 normal, float depth)
         {
-            bool moveA = ra != null && !ra.isKinematic, moveB = rb != null && !rb.isKinematic;
-            float share = moveA && moveB ? 0.5f : 1f;
-            if (moveA)
+            float share = ra != null && rb != null ? 0.5f : 1f;
+            if (ra != null)
                 Bounce(ra, normal, depth * share);
-            if (moveB)
+            if (rb != null)
                 Bounce(rb, -normal, depth * share);
         }
 
