@@ -2,7 +2,6 @@
 // registers the scenes (Scenes), loads the main menu, runs frames for the commands read from standard
 // input, and prints what a player would see. With --server it runs the Photon server stand-in.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
