@@ -58,6 +58,10 @@ public static class Program
 				Host.Touch(Number(words[1]), Number(words[2]));
 				Frames(1);
 				break;
+			case "drag":
+				Host.Drag(Number(words[1]), Number(words[2]));
+				Frames(1);
+				break;
 			case "release":
 				Host.ReleaseTouches();
 				Frames(1);
@@ -75,7 +79,7 @@ public static class Program
 				Frames(1);
 				break;
 			default:
-				Host.Print("commands: frames N | key Escape | axis NAME VALUE | touch X Y | release | click NAME | show | quit");
+				Host.Print("commands: frames N | key Escape | axis NAME VALUE | touch X Y | drag X Y | release | click NAME | show | quit");
 				break;
 		}
 	}

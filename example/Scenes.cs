@@ -331,7 +331,7 @@ public static class Scenes
 		GameObject waitingPanel = Panel("WaitingPanel", null);
 		MenuChild waiting = Node<MenuChild>("Waiting", m, multi, waitingPanel);
 		WaitingPlayersMenu waitingMenu = waiting.gameObject.AddComponent<WaitingPlayersMenu>();
-		waitingMenu.waitingLabel = Label("WaitingLabel", waitingPanel.transform, "");
+		waitingMenu.waitingLabel = Label("WaitingLabel", waitingPanel.transform, "Waiting for players");
 		waitingMenu.timerLabel = Label("TimerLabel", waitingPanel.transform, "");
 		waitingMenu.waitingString = "Waiting for players";
 		waitingMenu.startingString = "Starting!";

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Base of the on-screen controls. ControlRect is in GUI space (origin top left); each Update keeps
-/// the touches inside it and the state of the mouse over it.
+/// the touches that began inside it, until they end, and the state of the mouse over it.
 /// </summary>
 public abstract class Control : MonoBehaviour
 {
@@ -13,6 +13,7 @@ public abstract class Control : MonoBehaviour
 	public MouseState mouseState;
 
 	List<Touch> touches = new List<Touch>();
+	List<int> fingers = new List<int>();
 
 	public bool hasTouches
 	{
@@ -36,13 +37,21 @@ public abstract class Control : MonoBehaviour
 	protected virtual void Update()
 	{
 		// Touch and mouse positions have their origin at the bottom left; ControlRect at the top left.
+		// A finger that begins inside belongs to the control until it ends, wherever it moves.
 		touches.Clear();
+		List<int> held = new List<int>();
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			Touch t = Input.GetTouch(i);
-			if (ControlRect.Contains(new Vector2(t.position.x, Screen.height - t.position.y)))
+			if (fingers.Contains(t.fingerId) || (t.phase == TouchPhase.Began
+				&& ControlRect.Contains(new Vector2(t.position.x, Screen.height - t.position.y))))
+			{
 				touches.Add(t);
+				if (t.phase != TouchPhase.Ended)
+					held.Add(t.fingerId);
+			}
 		}
+		fingers = held;
 
 		Vector2 mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		if (!ControlRect.Contains(mouse))

@@ -151,12 +151,27 @@ namespace Ads
                     
                 InitAdcahse();
                 InitAdmob();
+                AdsSettings.OnAdsLevelChanged += AdsSettings_OnAdsLevelChanged;
             }
             else
             {
                 Destroy(this);
             }
 
+        }
+
+        // Removed ads (level below 0) are off at once, as they are at the next start.
+        void AdsSettings_OnAdsLevelChanged(int adsLevel)
+        {
+            if (adsLevel < 0)
+            {
+                DisableAds();
+            }
+        }
+
+        void OnDestroy()
+        {
+            AdsSettings.OnAdsLevelChanged -= AdsSettings_OnAdsLevelChanged;
         }
 
         public void ShowInterstitial(string id)

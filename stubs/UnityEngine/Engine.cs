@@ -153,6 +153,19 @@ namespace UnityEngine
             touchList.Add(new Touch { fingerId = nextFinger++, position = position, phase = TouchPhase.Began });
         }
 
+        // The newest held finger moves: Moved for this frame, with the move as its delta.
+        internal static void MoveTouch(Vector2 position)
+        {
+            int i = touchList.FindLastIndex(t => t.phase != TouchPhase.Ended);
+            if (i < 0)
+                return;
+            Touch touch = touchList[i];
+            touch.deltaPosition = position - touch.position;
+            touch.position = position;
+            touch.phase = TouchPhase.Moved;
+            touchList[i] = touch;
+        }
+
         internal static void ReleaseTouches()
         {
             for (int i = 0; i < touchList.Count; i++)

@@ -636,6 +636,11 @@ namespace UnityEngine
             Input.AddTouch(new Vector2(x, y));
         }
 
+        public static void Drag(float x, float y)
+        {
+            Input.MoveTouch(new Vector2(x, y));
+        }
+
         public static void ReleaseTouches()
         {
             Input.ReleaseTouches();

@@ -1,5 +1,6 @@
-// Stand-in for what Unity draws and plays: no renderer here, so GUI draws nothing, and audio, lights,
-// particles and renderers only keep their state; a sound prints one line, as a player would hear it.
+// Stand-in for what Unity draws and plays: no renderer here, so GUI draws nothing (its sliders follow a
+// held pointer), and audio, lights, particles and renderers only keep their state; a sound prints one
+// line, as a player would hear it.
 namespace UnityEngine
 {
     public enum ScaleMode
@@ -36,14 +37,38 @@ namespace UnityEngine
         {
         }
 
+        // A held pointer inside the rect sets the value from where it is along the rect (left or top is
+        // the first value); the value stays within the range.
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
         {
-            return value;
+            Vector2 pointer;
+            if (HeldPointer(position, out pointer))
+                value = leftValue + (pointer.x - position.x) / position.width * (rightValue - leftValue);
+            return Mathf.Clamp(value, Mathf.Min(leftValue, rightValue), Mathf.Max(leftValue, rightValue));
         }
 
         public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue, GUIStyle slider, GUIStyle thumb)
         {
-            return value;
+            Vector2 pointer;
+            if (HeldPointer(position, out pointer))
+                value = topValue + (pointer.y - position.y) / position.height * (bottomValue - topValue);
+            return Mathf.Clamp(value, Mathf.Min(topValue, bottomValue), Mathf.Max(topValue, bottomValue));
+        }
+
+        // The held mouse button or a held touch inside the rect, in GUI space (origin top left).
+        static bool HeldPointer(Rect rect, out Vector2 pointer)
+        {
+            pointer = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+            if (Input.GetMouseButton(0) && rect.Contains(pointer))
+                return true;
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                Touch touch = Input.GetTouch(i);
+                pointer = new Vector2(touch.position.x, Screen.height - touch.position.y);
+                if (touch.phase != TouchPhase.Ended && rect.Contains(pointer))
+                    return true;
+            }
+            return false;
         }
     }
 

@@ -146,6 +146,18 @@ public class AdsTests : EngineTest
 		Assert.True(Host.QuitRequested);
 	}
 
+	[Fact]
+	public void RemovedAdsAreOffAtOnce()
+	{
+		StartExample();
+		Do("frames 60");
+		PurchaseManager.instance.Purchase("remove_ads", 0);
+		Printed.Clear();
+		Do("click Back", "key Escape", "key Escape", "frames 3");
+		Assert.DoesNotContain(Printed, p => p.StartsWith("ad: "));
+		Assert.True(Host.QuitRequested);
+	}
+
 	[Theory]
 	[InlineData(false, "ad: interstitial " + AdId + "2")]
 	[InlineData(true, "ad: interstitial adcash")]

@@ -39,6 +39,51 @@ public class ControlTests : BattleTest
 	}
 
 	[Fact]
+	public void AThumbSlidPastTheRimKeepsTheJoystickAtItsEdgeAFingerFromOutsideIsNeverTaken()
+	{
+		JoystickControl joystick = Control<JoystickControl>(new Rect());
+		joystick.joyCenter = new Vector2(0.15f, 0.8f);
+		joystick.radius = 0.15f;
+		Frames(1);
+		Host.Touch(192, 144);
+		Frames(1);
+		Host.Drag(450, 144);
+		Frames(5);
+		Assert.Equal(new Vector2(1, 0), joystick.joyPosition);
+		Host.ReleaseTouches();
+		Frames(1);
+		Host.Touch(600, 144);
+		Frames(1);
+		Host.Drag(200, 144);
+		Frames(1);
+		Assert.Equal(Vector2.zero, joystick.joyPosition);
+	}
+
+	[Fact]
+	public void ASliderFollowsAHeldPointerAndStaysInItsRange()
+	{
+		Slider slider = Control<Slider>(new Rect(100, 100, 200, 20));
+		slider.orientation = Slider.Orientation.Horizontal;
+		slider.maxValue = 10;
+		slider.value = 20;
+		Frames(1);
+		Assert.Equal(10f, slider.value);
+		Host.Touch(150, 610);
+		Frames(1);
+		Assert.Equal(2.5f, slider.value, 3);
+		Host.ReleaseTouches();
+		Host.SetMouse(250, 610, true);
+		Frames(1);
+		Assert.Equal(7.5f, slider.value, 3);
+
+		slider.orientation = Slider.Orientation.Vertical;
+		slider.ControlRect = new Rect(100, 100, 20, 200);
+		Host.SetMouse(110, 570, true);
+		Frames(1);
+		Assert.Equal(2.5f, slider.value, 3);
+	}
+
+	[Fact]
 	public void TheSmartButtonGoesDownStaysAndComesUpWithATouchOrTheMouse()
 	{
 		// The right half of the screen.
@@ -117,6 +162,25 @@ public class ControlTests : BattleTest
 		Assert.True(Vector3.Distance(Quaternion.Euler(60, 30, 0) * Vector3.forward, view.transform.forward) < 0.001f);
 		Assert.True(Vector3.Distance(target.position - view.transform.forward * 10, view.transform.position) < 0.001f);
 		Assert.Equal(new Rect(0, 0, 1280, 720), view.GetComponent<DeltaView>().ControlRect);
+	}
+
+	[Fact]
+	public void ADragTurnsTheOrbitView()
+	{
+		OrbitView view = null;
+		Build(() =>
+		{
+			view = new GameObject("Camera").AddComponent<OrbitView>();
+			view.gameObject.AddComponent<DeltaView>();
+			view.target = new GameObject("Target").transform;
+			view.xSpeed = 1;
+			view.yMaxLimit = 60;
+		});
+		Host.Touch(640, 360);
+		Frames(1);
+		Host.Drag(740, 360);
+		Frames(1);
+		Assert.True(Vector3.Distance(Quaternion.Euler(0, 2, 0) * Vector3.forward, view.transform.forward) < 0.001f);
 	}
 
 	[Fact]
