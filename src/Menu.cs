@@ -114,6 +114,7 @@ public class Menu : MonoBehaviour
 			else
 			{
 				singleBack = false;
+				doubleBackTimer = 0;
 				DoubleBack();
 			}
 		}
@@ -142,6 +143,7 @@ public class Menu : MonoBehaviour
 	{
 		// Runs even when back is disabled, so the exit screen can always be reached.
 		CurrentNode.ForwardTo(ExitNode);
+		CurrentNode = ExitNode;
 
 		if (OnDoubleBack != null)
 			OnDoubleBack.Invoke();

@@ -133,6 +133,11 @@ public class MenuTests : EngineTest
 		Assert.Equal(new[] { "Exit" }, ActiveNodes());
 		Assert.True(back.collider.enabled);
 		Assert.False(other.collider.enabled);
+
+		// Back from the exit leaves it.
+		Host.PressKey(KeyCode.Escape);
+		Frames(1);
+		Assert.Equal(new[] { "Top" }, ActiveNodes());
 	}
 
 	// In a menu and offline, as the tests run.
