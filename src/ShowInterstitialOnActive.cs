@@ -37,8 +37,9 @@ public sealed class ShowInterstitialOnActive : NodeEvents
 		}
 		else
 		{
-			//Setup callback
+			//Setup callback; an ad that fails to load moves on too
 			ads.OnInterstitialHide += MoveToNextMenu;
+			ads.OnInterstitialFailedToLoad += MoveToNextMenu;
 		}
 	}
 	
@@ -48,14 +49,20 @@ public sealed class ShowInterstitialOnActive : NodeEvents
         
 		// Removes the callback so leaving early never triggers the move.
 		if (AdsManager.instance != null)
+		{
 			AdsManager.instance.OnInterstitialHide -= MoveToNextMenu;
+			AdsManager.instance.OnInterstitialFailedToLoad -= MoveToNextMenu;
+		}
 	}
 	
 	void MoveToNextMenu()
 	{
         Debug.Log("MoveToNextMenu, win:"+ThisIsWinMenu);
 		if (AdsManager.instance != null)
+		{
 			AdsManager.instance.OnInterstitialHide -= MoveToNextMenu;
+			AdsManager.instance.OnInterstitialFailedToLoad -= MoveToNextMenu;
+		}
 		
 		Menu.Instance.MoveTo(ShowAfterInterstitial);
 	}

@@ -103,22 +103,29 @@ namespace Ads
         public void Awake()
         {
             aac = SA_Singleton<AndroidAdMobController>.Instance;
-            // Handlers are attached only when this call initialises the controller. An instance
-            // created after the controller is already inited gets no interstitial events.
+            // The controller is initialised once; every instance attaches its handlers, also one
+            // created after the controller is already inited, and removes them in OnDestroy.
             if (!aac.IsInited)
             {
                 // The interstitial unit starts as iBannerOnWon. LoadInterstitial and
                 // ShowInterstitial(id) switch it later.
                 aac.Init(smartBannerID, iBannerOnWon);
-              
-                aac.OnInterstitialLoaded += OnInterstitialLoad;
-                aac.OnInterstitialOpened += OnInterstitialOpen;
-                aac.OnInterstitialClosed += OnInterstitialClose;
-                aac.OnInterstitialLeftApplication += OnInterstitialLeftApplication;
-                aac.OnInterstitialFailedLoading += OnInterstitialLoadingFail;
-                
-             
             }
+
+            aac.OnInterstitialLoaded += OnInterstitialLoad;
+            aac.OnInterstitialOpened += OnInterstitialOpen;
+            aac.OnInterstitialClosed += OnInterstitialClose;
+            aac.OnInterstitialLeftApplication += OnInterstitialLeftApplication;
+            aac.OnInterstitialFailedLoading += OnInterstitialLoadingFail;
+        }
+
+        void OnDestroy()
+        {
+            aac.OnInterstitialLoaded -= OnInterstitialLoad;
+            aac.OnInterstitialOpened -= OnInterstitialOpen;
+            aac.OnInterstitialClosed -= OnInterstitialClose;
+            aac.OnInterstitialLeftApplication -= OnInterstitialLeftApplication;
+            aac.OnInterstitialFailedLoading -= OnInterstitialLoadingFail;
         }
 
         public void EnableAds()
@@ -132,6 +139,7 @@ namespace Ads
             if (smartBanner!=null)
             {
                 aac.DestroyBanner(smartBanner.id);
+                smartBanner = null;
             }
         }
 
@@ -250,6 +258,7 @@ namespace Ads
                 if (destroy)
                 {
                     aac.DestroyBanner(smartBanner.id);
+                    smartBanner = null;
                 }
                 else
                 {

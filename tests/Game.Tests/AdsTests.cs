@@ -26,12 +26,6 @@ public class AdsTests : EngineTest
 		return adSwitch;
 	}
 
-	static void ToBattle()
-	{
-		StartExample();
-		Do("frames 60", "click Back", "click Single", "click Play", "frames 5");
-	}
-
 	[Fact]
 	public void AdSwitchesActWhenTheirNodeReachesTheirState()
 	{
@@ -95,17 +89,74 @@ public class AdsTests : EngineTest
 		Assert.Single(Printed);
 	}
 
-	[Theory]
-	[InlineData("Win", "WinStats", "2")]
-	[InlineData("Lose", "LoseStats", "3")]
-	public void TheBattlesEndShowsAnInterstitialThenTheFigures(string end, string figures, string ad)
+	// The first managers are gone with their scene; the new ones hear the ad controller that lives on.
+	[Fact]
+	public void ManagersMadeAfterTheFirstAreGoneGetTheirAdsAndARemovedBannerShowsAgain()
 	{
-		ToBattle();
+		Build(Managers);
+		Object.Destroy(AdsManager.instance.gameObject);
+		Frames(1);
+		Build(Managers);
+		AdsManager ads = AdsManager.instance;
+		int loads = 0;
+		ads.OnInterstitialLoaded += () => loads++;
+		ads.LoadInterstitial(AdId + "1");
+		ads.ShowInterstitial(AdId + "1");
+		Frames(2);
+		Assert.Equal(1, loads);
+		Assert.Equal(new[] { "ad: interstitial " + AdId + "1" }, Printed);
+
+		ads.admob.ShowSmartBanner(AdId + "1");
+		ads.admob.HideSmartBanner(true);
+		ads.admob.ShowSmartBanner(AdId + "1");
+		Assert.Equal(new[] { "ad: banner shown", "ad: banner removed", "ad: banner shown" }, Printed.Skip(1));
+	}
+
+	[Fact]
+	public void TheWinScreenMovesOnOnceForEachAdHoweverOftenItIsReached()
+	{
+		MenuChild win = null, figures = null;
+		Build(() =>
+		{
+			Managers();
+			Menu menu = new GameObject("Menu").AddComponent<Menu>();
+			menu.DefaultNode = new GameObject("Main").AddComponent<MenuChild>();
+			figures = new GameObject("Figures").AddComponent<MenuChild>();
+			win = new GameObject("Win").AddComponent<MenuChild>();
+			Switch<WinOrLostInterstitial>(win, AdSwitch.State.Active, AdId + "2").nextNode = figures;
+		});
+		int moves = 0;
+		figures.OnNext_A += () => moves++;
+		Frames(1);
+		for (int visit = 1; visit <= 2; visit++)
+		{
+			Menu.Instance.MoveTo(win);
+			Frames(3);
+			Assert.Equal(visit, moves);
+			Assert.Equal(new[] { "Figures" }, ActiveNodes());
+		}
+	}
+
+	// Then the menu and the exit, whose ad no longer moves the battle's screens; or the ad fails to load.
+	[Theory]
+	[InlineData("Win", "WinStats", "2", false)]
+	[InlineData("Lose", "LoseStats", "3", false)]
+	[InlineData("Win", "WinStats", "2", true)]
+	[InlineData("Lose", "LoseStats", "3", true)]
+	public void TheBattlesEndShowsAnInterstitialThenTheFigures(string end, string figures, string ad, bool noFill)
+	{
+		StartExample();
+		AndroidAdMobController.Instance.noFill = noFill;
+		Do("frames 60", "click Back", "click Single", "click Play", "frames 5");
 		Menu.Instance.MoveTo(Find<MenuNode>(end));
 		Do("frames 3");
 
 		Assert.Equal(new[] { figures }, ActiveNodes());
-		Assert.Contains("ad: interstitial " + AdId + ad, Printed);
+		Assert.Equal(!noFill, Printed.Contains("ad: interstitial " + AdId + ad));
+		Do("click " + end + "Menu", "frames 3", "key Escape", "key Escape", "frames 3");
+		Assert.Equal(new[] { "Exit" }, ActiveNodes());
+		Assert.Same(Menu.Instance.ExitNode, Menu.Instance.CurrentNode);
+		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
