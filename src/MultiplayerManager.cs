@@ -60,6 +60,10 @@ public class MultiplayerManager : MonoBehaviour
                     {
                         PhotonNetwork.CloseConnection(player);
                     }
+                    else
+                    {
+                        CheckGameReady();
+                    }
                 }
                 else
                 {
@@ -88,8 +92,9 @@ public class MultiplayerManager : MonoBehaviour
             {
                 kicked = true;
             }
-            // A full room with no spectator has no place left for this client.
-            if (PhotonNetwork.playerList.Length == PhotonNetwork.room.maxPlayers && spectatorsInRoom.Count == 0)
+            // A room over its size with no spectator has no place left for this client; the
+            // player who fills it stays.
+            if (PhotonNetwork.playerList.Length > PhotonNetwork.room.maxPlayers && spectatorsInRoom.Count == 0)
             {
                 kicked = true;
             }

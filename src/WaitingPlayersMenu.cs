@@ -22,6 +22,16 @@ public class WaitingPlayersMenu : NodeEvents
 		MultiplayerConnection.instance.OnStartGameCountdown += MultiplayerConnection_OnStartGameCountdown;
 	}
 	
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+
+		// Looked up without MultiplayerConnection.instance, which would make one while the game shuts down.
+		MultiplayerConnection connection = FindObjectOfType<MultiplayerConnection>();
+		if (connection != null)
+			connection.OnStartGameCountdown -= MultiplayerConnection_OnStartGameCountdown;
+	}
+	
 	void MultiplayerConnection_OnStartGameCountdown()
 	{
 		isWaiting = false;

@@ -140,6 +140,38 @@ public class MenuTests : EngineTest
 		Assert.Equal(new[] { "Top" }, ActiveNodes());
 	}
 
+	// Each show slides in from the start and each hide slides out, the second time too.
+	[Fact]
+	public void APanelSlidesInAndOutEachTime()
+	{
+		TweenPosition show = null, hide = null;
+		RENLEZA.UI.TweenController panel = null;
+		Build(() =>
+		{
+			GameObject go = new GameObject("Panel");
+			show = go.AddComponent<TweenPosition>();
+			show.from = new Vector3(0, -100, 0);
+			hide = go.AddComponent<TweenPosition>();
+			hide.to = new Vector3(0, 100, 0);
+			show.duration = hide.duration = 0.1f;
+			panel = go.AddComponent<RENLEZA.UI.TweenController>();
+			panel.forwardTweenPosition = show;
+			panel.backTweenPosition = hide;
+		});
+		for (int time = 0; time < 2; time++)
+		{
+			panel.Show();
+			Frames(1);
+			Assert.Equal(-80f, panel.transform.localPosition.y, 3);
+			Frames(5);
+			panel.Hide();
+			Frames(1);
+			Assert.Equal(20f, panel.transform.localPosition.y, 3);
+			Frames(5);
+			Assert.False(panel.gameObject.activeSelf);
+		}
+	}
+
 	// In a menu and offline, as the tests run.
 	[Theory]
 	[InlineData(Usage.MainMenu, true)]

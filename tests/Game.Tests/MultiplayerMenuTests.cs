@@ -57,7 +57,7 @@ public class MultiplayerMenuTests : EngineTest
 		WaitFor(() => PhotonNetwork.insideLobby && Showing("Multi"));
 	}
 
-	// Another player: connects, says hello with the game's version and joins a random room.
+	// Another player: connects, says hello with the game's version and joins the room, made for two when there is none.
 	static PhotonClient Join(int port, string name, bool spectator)
 	{
 		PhotonClient client = new PhotonClient();
@@ -68,7 +68,7 @@ public class MultiplayerMenuTests : EngineTest
 		Hashtable props = new Hashtable();
 		if (spectator)
 			props.Add("isSpectator", "True");
-		client.Send(PhotonOp.JoinRandom, name, props);
+		client.Send(PhotonOp.JoinOrCreate, "room", true, true, 2, name, props);
 		Expect(client, PhotonOp.JoinedRoom);
 		return client;
 	}
@@ -158,10 +158,13 @@ public class MultiplayerMenuTests : EngineTest
 		Assert.Equal(new[] { twice ? "Exit" : "Main" }, ActiveNodes());
 	}
 
+	// On a main menu loaded again, as after a battle; the first one's screen hears no more of the countdown.
 	[Fact]
 	public void TheWaitingScreenCountsUntilASecondPlayerComesThenCountsDownToTheArena()
 	{
 		StartServer();
+		StartExample();
+		WaitingPlayersMenu first = Object.FindObjectOfType<WaitingPlayersMenu>();
 		ToMultiScreen();
 		Do("click MultiPlay");
 		WaitFor(() => PhotonNetwork.inRoom);
@@ -173,6 +176,7 @@ public class MultiplayerMenuTests : EngineTest
 		using (PhotonClient bob = Join(server.Port, "bob", false))
 		{
 			WaitFor(() => Find<UILabel>("WaitingLabel").text == "Starting!");
+			Assert.Equal("Waiting for players", first.waitingLabel.text);
 			Assert.DoesNotContain(Object.FindObjectsOfType<UILabel>(), l => l.name == "TimerLabel");
 			Assert.False(PhotonNetwork.room.open);
 			Do("key Escape");
@@ -217,6 +221,39 @@ public class MultiplayerMenuTests : EngineTest
 				WaitFor(() => Find<UILabel>("WaitingLabel").text == "Starting!");
 				Assert.True(manager.WillBeKicked());
 			}
+		}
+	}
+
+	[Fact]
+	public void ASpectatorWhoFillsTheRoomStartsTheGame()
+	{
+		StartServer();
+		ToMultiScreen();
+		MultiplayerConnection.instance.maxPlayers = 3;
+		Do("click MultiPlay");
+		WaitFor(() => PhotonNetwork.inRoom);
+
+		using (PhotonClient player = Join(server.Port, "player", false))
+		{
+			WaitFor(() => PhotonNetwork.playerList.Length == 2);
+			Assert.NotEqual("Starting!", Find<UILabel>("WaitingLabel").text);
+			using (PhotonClient spectator = Join(server.Port, "spectator", true))
+				WaitFor(() => Find<UILabel>("WaitingLabel").text == "Starting!");
+		}
+	}
+
+	// The master is another player, who keeps the room open: joining it, this one fills it and stays.
+	[Fact]
+	public void APlayerWhoFillsAnOpenRoomIsNotTurnedAway()
+	{
+		StartServer();
+		using (PhotonClient master = Join(server.Port, "master", false))
+		{
+			ToMultiScreen();
+			Do("click MultiPlay");
+			WaitFor(() => PhotonNetwork.playerList.Length == 2);
+			Assert.True(PhotonNetwork.room.open);
+			Assert.False(MultiplayerManager.instance.WillBeKicked());
 		}
 	}
 }

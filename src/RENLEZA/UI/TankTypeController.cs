@@ -35,6 +35,14 @@ namespace RENLEZA.UI {
             }
         }
 
+        void OnDestroy()
+        {
+            if(tankData != null)
+            {
+                tankData.OnTankDataUpdated -= tankData_OnTankDataUpdated;
+            }
+        }
+
         void tankData_OnTankDataUpdated ()
         {
             if(OnTankDataUpdated != null)

@@ -49,6 +49,9 @@ namespace RENLEZA.UI {
                 NGUITools.SetActiveSelf(gameObject, true);
             forward = true;
 
+            // With a back tween the forward tween stays at its end after a Show, so it starts again.
+            if(backTweenPosition)
+                forwardTweenPosition.ResetToBeginning();
             forwardTweenPosition.PlayForward();
         }
 
@@ -57,7 +60,10 @@ namespace RENLEZA.UI {
             forward = false;
             
             if(backTweenPosition)
+            {
+                backTweenPosition.ResetToBeginning();
                 backTweenPosition.PlayForward();
+            }
             else
                 forwardTweenPosition.PlayReverse();
         }

@@ -69,8 +69,8 @@ namespace RENLEZA.UI.Nodes
             }
             
             // The component sleeps until the setter enables it again, so LateUpdate costs nothing
-            // while no change is pending.
-            enabled = false;
+            // while no change is pending; a change a handler asked for keeps it awake.
+            enabled = currentState != nextState;
         }
 
         private void Execute(OnNewState onNewState)
