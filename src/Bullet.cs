@@ -138,8 +138,7 @@ public class Bullet : MonoBehaviour {
 			Vector3 startEuler = tempEuler;
 			startEuler.y += Random.Range(0f, 45f);
 			for (int j = 0; j < clusters; j ++){				
-				startEuler.y += anglePart*j ;
-				Instantiate(clusterPrefab, tform.position, Quaternion.Euler(startEuler));
+				Instantiate(clusterPrefab, tform.position, Quaternion.Euler(startEuler.x, startEuler.y + anglePart*j, startEuler.z));
 			}
 		}
 

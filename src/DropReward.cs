@@ -19,10 +19,10 @@ public class DropReward : MonoBehaviour {
         // Each variant rolls on its own, so one death can drop several rewards or none.
         foreach(var variant in DropVariants)
         {
-            // With a chance of 30, a roll in [0, 101) passes from 70 upward, so the real odds are
-            // about 31 in 101. A chance of 0 still passes on a roll of 100.
-            float chance = Random.Range(0f, 101f);
-            if (chance >= 100 - variant.Chance)
+            // With a chance of 30, a roll in [0, 100] passes above 70, so the odds are 30 in 100.
+            // A chance of 0 never passes.
+            float chance = Random.Range(0f, 100f);
+            if (chance > 100 - variant.Chance)
             {
 
                 // Spread up to one unit on X and Z around the object, at a fixed height of 0.5.

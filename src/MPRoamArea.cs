@@ -20,8 +20,10 @@ public class MPRoamArea : MovementPattern
     }
     void Awake()
     {
-        // Awake reads the area bounds once, so later changes to MoveArea are not picked up.
-        MoveArea = GetComponent<MoveArea>();
+        // Awake reads the area bounds once, so later changes to MoveArea are not picked up. An
+        // area set in the inspector is kept; else the one on this object is taken.
+        if (MoveArea == null)
+            MoveArea = GetComponent<MoveArea>();
         minX = MoveArea.minX;
         maxX = MoveArea.maxX;
         minZ = MoveArea.minZ;

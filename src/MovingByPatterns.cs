@@ -93,7 +93,7 @@ public class MovingByPatterns : MonoBehaviour
             navTimer += Time.deltaTime;
         }
 
-        if (changeMovement)
+        if (changeMovement && CurrentPattern != null)
         {
             ChangeWaypoint();
             // Returning here skips the pattern check for this frame; a new waypoint was just taken
@@ -103,10 +103,10 @@ public class MovingByPatterns : MonoBehaviour
 
         bool needChange = false;
         needChange |= (CurrentPattern == null);
-        // If CurrentPattern is null this call still runs because |= does not short-circuit.
-        needChange |= (!CurrentPattern.CanProvideDestination(this));
+        // Asked only of a pattern there is; without options there is none to take.
+        needChange = needChange || (!CurrentPattern.CanProvideDestination(this));
 
-        if (needChange)
+        if (needChange && CurrentOptions)
         {
             SetPattern(CurrentOptions.GetNextPattern(this, CurrentPattern));
         }

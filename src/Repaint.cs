@@ -18,7 +18,7 @@ public class Repaint : MonoBehaviour
 		{
 			Renderer[] renderers = GetComponentsInChildren<Renderer>();
 			foreach (Renderer rend in renderers)
-				if (rend.sharedMaterial.GetInstanceID() == from.GetInstanceID())
+				if (rend.sharedMaterial == from)
 					rend.sharedMaterial = to;
 		}
 	}

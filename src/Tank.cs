@@ -32,9 +32,8 @@ public class Tank : MonoBehaviour {
 		tform = transform;
 		rbody = rigidbody;
 		hpCur = hpMax;
-		// The force per unit of input is fixed here, so changing maxSpeed after Awake does not
-		// change acceleration.
-		mv = maxSpeed*rbody.mass;
+		// Mass is read only here; maxSpeed is read each step, so a speed power-up counts.
+		mv = rbody.mass;
 		ds = DynamicSettings.Instance;
 	}
 
@@ -90,6 +89,6 @@ public class Tank : MonoBehaviour {
 	
 	void Move(){
 
-		rbody.AddForce (moveDirection*mv*ds.fdTime, ForceMode.Force);
+		rbody.AddForce (moveDirection*maxSpeed*mv*ds.fdTime, ForceMode.Force);
 	}
 }

@@ -140,7 +140,7 @@ public class TankPlayer : Tank
 		// Each shot adds cooldownInc. Once the total exceeds cooldownTime, shots lock until Update
 		// drains the timer to zero. With inc 0.5 and time 1, three quick shots run the timer to
 		// 1.5 and lock for 1.5 s.
-		if (!cooldown)
+		if (!cooldown && shotTimer >= shotDelay)
 		{
 			base.Shot(shotDirection);
 

@@ -74,6 +74,18 @@ public class AITests : BattleTest
 		return options;
 	}
 
+	// A tank that drives by patterns, at the origin.
+	static MovingByPatterns Patrol()
+	{
+		shell = new GameObject("Shell");
+		GameObject tank = Tank("Patrol", new Vector3(0, 0.5f, 0));
+		Moving moving = tank.AddComponent<Moving>();
+		moving.maxSpeed = 300;
+		moving.directorTform = tank.transform;
+		tank.AddComponent<Attacker>().tankTower = tank.GetComponentInChildren<TankTower>();
+		return tank.AddComponent<MovingByPatterns>();
+	}
+
 	[Fact]
 	public void ATouchedZoneSendsAPatrolToItsCheckpointWhereItWaits()
 	{
@@ -83,13 +95,7 @@ public class AITests : BattleTest
 		GameObject zone = null;
 		Build(() =>
 		{
-			shell = new GameObject("Shell");
-			GameObject tank = Tank("Patrol", new Vector3(0, 0.5f, 0));
-			Moving moving = tank.AddComponent<Moving>();
-			moving.maxSpeed = 300;
-			moving.directorTform = tank.transform;
-			tank.AddComponent<Attacker>().tankTower = tank.GetComponentInChildren<TankTower>();
-			patrol = tank.AddComponent<MovingByPatterns>();
+			patrol = Patrol();
 			patrol.CurrentOptions = Options(Pattern<MPRoamArea>(new Vector3(0, 0, -3)));
 			// Checkpoints are driven to at the tanks' height, 0.5.
 			checkpoint = Pattern<MPToCheckpoint>(new Vector3(4, 3, 4));
@@ -124,19 +130,41 @@ public class AITests : BattleTest
 		MovingByPatterns patrol = null;
 		Build(() =>
 		{
-			shell = new GameObject("Shell");
-			GameObject tank = Tank("Patrol", new Vector3(0, 0.5f, 0));
-			Moving moving = tank.AddComponent<Moving>();
-			moving.maxSpeed = 300;
-			moving.directorTform = tank.transform;
-			tank.AddComponent<Attacker>().tankTower = tank.GetComponentInChildren<TankTower>();
+			patrol = Patrol();
 			MPToCheckpoint first = Pattern<MPToCheckpoint>(new Vector3(3, 0, 0));
 			first.PatternOptions = Options(Pattern<MPToCheckpoint>(new Vector3(3, 0, 4)));
-			patrol = tank.AddComponent<MovingByPatterns>();
 			patrol.CurrentOptions = Options(first);
 		});
 		Frames(800);
 		Assert.True((patrol.transform.position - new Vector3(3, 0.5f, 4)).magnitude < 1.5f);
+	}
+
+	// Started without options a patrol waits; given them, it roams an area that stands on another object.
+	[Fact]
+	public void APatrolWithoutOptionsWaitsThenRoamsTheAreaItIsGiven()
+	{
+		UnityEngine.Random.seed = 7;
+		MovingByPatterns patrol = null;
+		MovementPatternOptions options = null;
+		Build(() =>
+		{
+			patrol = Patrol();
+			MoveArea area = new GameObject("Area").AddComponent<MoveArea>();
+			area.minX = -1;
+			area.maxX = 1;
+			area.minZ = -6;
+			area.maxZ = -4;
+			MPRoamArea roam = new GameObject("Roam").AddComponent<MPRoamArea>();
+			roam.MoveArea = area;
+			options = Options(roam);
+		});
+		Frames(200);
+		Assert.Equal(new Vector3(0, 0.5f, 0), patrol.transform.position);
+		patrol.SetOptions(options);
+		Frames(400);
+		Assert.InRange(patrol.CurrentDestination.z, -6f, -4f);
+		Assert.InRange(patrol.transform.position.z, -7f, -3f);
+		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
