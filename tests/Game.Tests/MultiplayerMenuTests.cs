@@ -57,6 +57,15 @@ public class MultiplayerMenuTests : EngineTest
 		WaitFor(() => PhotonNetwork.insideLobby && Showing("Multi"));
 	}
 
+	// This player waits in a room for three: two players and a spectator.
+	static void WaitInARoomForThree()
+	{
+		ToMultiScreen();
+		MultiplayerConnection.instance.maxPlayers = 3;
+		Do("click MultiPlay");
+		WaitFor(() => PhotonNetwork.inRoom);
+	}
+
 	// Another player: connects, says hello with the game's version and joins the room, made for two when there is none.
 	static PhotonClient Join(int port, string name, bool spectator)
 	{
@@ -198,10 +207,7 @@ public class MultiplayerMenuTests : EngineTest
 	public void TheMasterTurnsASecondSpectatorAwayAndStartsWhenThePlayersAreIn()
 	{
 		StartServer();
-		ToMultiScreen();
-		MultiplayerConnection.instance.maxPlayers = 3;
-		Do("click MultiPlay");
-		WaitFor(() => PhotonNetwork.inRoom);
+		WaitInARoomForThree();
 		MultiplayerManager manager = MultiplayerManager.instance;
 		Assert.False(manager.WillBeKicked());
 
@@ -228,10 +234,7 @@ public class MultiplayerMenuTests : EngineTest
 	public void ASpectatorWhoFillsTheRoomStartsTheGame()
 	{
 		StartServer();
-		ToMultiScreen();
-		MultiplayerConnection.instance.maxPlayers = 3;
-		Do("click MultiPlay");
-		WaitFor(() => PhotonNetwork.inRoom);
+		WaitInARoomForThree();
 
 		using (PhotonClient player = Join(server.Port, "player", false))
 		{
